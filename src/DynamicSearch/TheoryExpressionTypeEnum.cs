@@ -1,0 +1,8 @@
+namespace SolreTor.PublicCommons.DynamicSearch;
+
+public enum TheoryExpressionTypeEnum
+{
+    Default=0,
+    TheoryConstant = 0,
+    TheoryBinary = 1
+}
