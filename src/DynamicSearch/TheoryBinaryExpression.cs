@@ -47,7 +47,7 @@ namespace SolreTor.PublicCommons.DynamicSearch
         /// Both operands are built before the operator is checked, so Like and In still build both
         /// sides before they throw.
         /// </summary>
-        public override Expression ToExpression(bool ignoreNullOrEmptyString, ParameterExpression[] parameters)
+        public override Expression ToExpression(bool ignoreNullOrEmptyString, params ParameterExpression[] parameters)
         {
             Expression expression = null;
             Expression leftExpression = LeftParam.ToExpression(ignoreNullOrEmptyString, parameters);

@@ -41,7 +41,7 @@ namespace SolreTor.PublicCommons.DynamicSearch
         /// 数学表达式的参数部分, Value本身的对对象, ignoreNullOrEmptyString: 忽略字段值为空的参数
         /// </summary>
         /// <returns></returns>
-        public override Expression ToExpression(bool ignoreNullOrEmptyString, ParameterExpression[] parameters)
+        public override Expression ToExpression(bool ignoreNullOrEmptyString, params ParameterExpression[] parameters)
         {
             // A type with no matching case returns null.
             Expression returnExpression = null;

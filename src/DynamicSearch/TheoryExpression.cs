@@ -13,6 +13,6 @@ namespace SolreTor.PublicCommons.DynamicSearch
         /// parameters holds the lambda's parameters; ParaIndex on constant nodes selects among
         /// them.
         /// </summary>
-        public abstract Expression ToExpression(bool ignoreNullOrEmptyStringparams, ParameterExpression[] parameters);
+        public abstract Expression ToExpression(bool ignoreNullOrEmptyString, params ParameterExpression[] parameters);
     }
 }

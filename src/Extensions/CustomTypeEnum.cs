@@ -15,6 +15,11 @@ public enum CustomTypeEnum
     Unknow = 0,
 
     /// <summary>
+    /// 未指定类型(同 Unknow)
+    /// </summary>
+    Null = Unknow,
+
+    /// <summary>
     /// 字符串类型
     /// </summary>
     String = (1 << 0),

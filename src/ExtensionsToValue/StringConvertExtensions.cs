@@ -11,6 +11,8 @@ using System.Linq;
 
 namespace SolreTor.PublicCommons.ExtensionsToValue
 {
+    using CustomTypeEnum = SolreTor.PublicCommons.Extensions.CustomTypeEnum;
+
     /// <summary>
     /// 字符串之间的类型转换扩展
     /// </summary>

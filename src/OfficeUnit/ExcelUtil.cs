@@ -200,8 +200,8 @@ namespace SolreTor.PublicCommons.OfficeUnit
                     // Every picture is inserted as JPEG and moves and resizes with its cells; null
                     // entries are skipped.
                     var picture = sheet.AddPicture(pict.ImageContent, pict.FormRow, pict.FormColumn, pict.Width, pict.Height
-                        , anchorType: AnchorTypeDtoEnum.MoveAndResize
-                        , pictType: PictTypeDtoEnum.JPEG);
+                        , anchorTypeDto: AnchorTypeDtoEnum.MoveAndResize
+                        , pictTypeDto: PictTypeDtoEnum.JPEG);
                 }
             }
 

@@ -689,25 +689,25 @@ public static partial class WordUtil
     private static int ImageFormat2PictureType(System.Drawing.Imaging.ImageFormat format)
     {
         // Unmatched formats, and also Icon, fall back to BMP; GIF uses the raw number 8.
-        int result= (int)NPOI.XSSF.UserModel.PictureType.BMP;
+        int result= (int)NPOI.XWPF.UserModel.PictureType.BMP;
         if (format == System.Drawing.Imaging.ImageFormat.Bmp)
         {
-            result = (int)NPOI.XSSF.UserModel.PictureType.BMP;
+            result = (int)NPOI.XWPF.UserModel.PictureType.BMP;
         }
         else if (format == System.Drawing.Imaging.ImageFormat.Jpeg)
         {
-            result = (int)NPOI.XSSF.UserModel.PictureType.JPEG;
+            result = (int)NPOI.XWPF.UserModel.PictureType.JPEG;
         }
         else if (format == System.Drawing.Imaging.ImageFormat.Png)
         {
-            result = (int)NPOI.XSSF.UserModel.PictureType.PNG;
+            result = (int)NPOI.XWPF.UserModel.PictureType.PNG;
         }
         else if (format == System.Drawing.Imaging.ImageFormat.Icon)
         {
-            result = (int)NPOI.XSSF.UserModel.PictureType.BMP;
+            result = (int)NPOI.XWPF.UserModel.PictureType.BMP;
         }
         else if (format == System.Drawing.Imaging.ImageFormat.Emf) {
-            result = (int)NPOI.XSSF.UserModel.PictureType.EMF;
+            result = (int)NPOI.XWPF.UserModel.PictureType.EMF;
         }
         else if (format == System.Drawing.Imaging.ImageFormat.Gif)
         {

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 
 namespace SolreTor.PublicCommons.Utils;
 
-public class ColorUtil
+public static class ColorUtil
 {
     /// <summary>
     /// The default colour is used only when szPen is blank or has no word characters.
@@ -29,7 +29,7 @@ public class ColorUtil
     /// </summary>
     /// <param name="color"></param>
     /// <returns></returns>
-    public static string  Convert2ColorStr(Color color)            //转为16进制
+    public static string  Convert2ColorStr(this Color color)            //转为16进制
     {
         // Alpha is dropped, so a half-transparent red gives #FF0000.
         return  "#" +  color.R.ToString("X2") +  color.G.ToString("X2") + color.B.ToString("X2"); 

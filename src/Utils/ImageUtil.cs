@@ -9,7 +9,7 @@ namespace SolreTor.PublicCommons.Utils
     /// <summary>
     /// 图片工具类
     /// </summary>
-    public class ImageUtil
+    public static class ImageUtil
     {
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace SolreTor.PublicCommons.Utils
         /// </summary>
         /// <param name="image">图片对象</param>
         /// <returns></returns>
-        public static byte[] ImageToBytes(Image image)
+        public static byte[] ImageToBytes(this Image image)
         {
             ImageFormat format = null;
             try

@@ -12,6 +12,8 @@ using SolreTor.PublicCommons.ExtensionsToValue;
 
 namespace SolreTor.PublicCommons.XmlUnit;
 
+using CustomTypeEnum = SolreTor.PublicCommons.Extensions.CustomTypeEnum;
+
 
 /// <summary>
 /// 用于定义 XML 的XName

@@ -864,10 +864,10 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
                 var style = ToStyleModel(rowIndex, columnIndex);
                 var styleInit = new SheetCellStyle();
                 //先复制 children属性中的值到默认的 defaultValue 类型的对象上去
-                styleInit.CopyMergeFrom(style);
+                styleInit.CopyMergeFrom<SheetCellStyle>(style);
                 //再复制 defaultValue类型的对象上去到目标对象是上去，形成了一个取差集的操作，
                 //如果目标对象是有未null的参数的话，该参数会取 defaultValue 对象中的值
-                var sheetCellStyleMerge = styleInit.CopyMergeFrom(sheetCellStyle);
+                var sheetCellStyleMerge = styleInit.CopyMergeFrom<SheetCellStyle>(sheetCellStyle);
 
                 return this.SetCellStyle<SheetCellStyle>(rowIndex, columnIndex, sheetCellStyleMerge);
             }

@@ -63,7 +63,7 @@ public interface ISheetDto
     public ISheetDto SetTopRowAutoFilter();
 
     public ISheetDto AddPicture(SixLabors.ImageSharp.Image image, string imageName, int rowIndex, int columnIndex, double width, double height, AnchorTypeDtoEnum anchorTypeDto, PictTypeDtoEnum pictTypeDto);
-    public ISheetDto AddPicture(System.Drawing.Image image, int rowIndex, int columnIndex, int width, int height, AnchorTypeDtoEnum anchorTypeDto, PictTypeDtoEnum pictureType = PictTypeDtoEnum.JPEG);
+    public ISheetDto AddPicture(System.Drawing.Image image, int rowIndex, int columnIndex, int width, int height, AnchorTypeDtoEnum anchorTypeDto, PictTypeDtoEnum pictTypeDto = PictTypeDtoEnum.JPEG);
     public ISheetDto AddPicture(SheetImageInfo imgInfo, AnchorTypeDtoEnum anchorTypeDto, PictTypeDtoEnum pictTypeDto);
     public ISheetDto AddPicture(SixLabors.ImageSharp.Image image, string imageName, SheetCellRangeInfo cellRangeDto, AnchorTypeDtoEnum anchorTypeDto, PictTypeDtoEnum pictTypeDto);
 
