@@ -73,11 +73,10 @@ namespace SolreTor.PublicCommons.DynamicSearch
                     expression = Expression.NotEqual(leftExpression, rightExpression);
                     if (ignoreNullOrEmptyString)
                     {
-                        // This guard tests the first lambda parameter itself, not the left
-                        // operand.
-                        if (parameters[0].NodeType == ExpressionType.Conditional || parameters[0].NodeType == ExpressionType.Index)
+                        // As with Equal, the guard tests the left operand.
+                        if (leftExpression.NodeType == ExpressionType.Conditional || leftExpression.NodeType == ExpressionType.Index || leftExpression.NodeType == ExpressionType.Parameter)
                         {
-                            expression = expression.AndAlso(Expression.Not(parameters[0].IsNullOrWhiteSpace()));
+                            expression = expression.AndAlso(Expression.Not(leftExpression.IsNullOrWhiteSpace()));
                         }
                     }
                     break;

@@ -774,8 +774,8 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
                         //在行分组的末尾插入分组名称，
                         //向下插入1行
                         _sheet.Row(groupInfo.ToRow + offset + 1).InsertRowsBelow(1);
-                        // Writes the group text into column A of the row at ToRow + offset + 1.
-                        _sheet.Row(groupInfo.ToRow + 1 + offset).Cell(1).SetValue(groupInfo.GroupText);
+                        // Writes the group text into column A of the inserted row, ToRow + offset + 2.
+                        _sheet.Row(groupInfo.ToRow + 2 + offset).Cell(1).SetValue(groupInfo.GroupText);
                         //组合行 + 替换行,所以行数要 +1
                         offset++;
                     }
