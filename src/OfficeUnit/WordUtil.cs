@@ -2,6 +2,7 @@ using System.Drawing;
 using System.Linq;
 using System.Collections.Generic;
 using NPOI.OpenXmlFormats.Wordprocessing;
+using NPOI.OpenXmlFormats.Dml.WordProcessing;
 
 namespace SolreTor.PublicCommons.OfficeUnit;
 using NPOI.XWPF.UserModel;
@@ -564,6 +565,33 @@ public static partial class WordUtil
         double height = image.Height * precentage;
         //添加图片
         XWPFPicture picture = paraRun.AddPicture(picData, pType, "图片" + System.DateTime.Now.ToString("yyyyMMddHHmmssfff"), NPOI.Util.Units.ToEMU(width), NPOI.Util.Units.ToEMU(height));
+        return true;
+    }
+
+    /// <summary>
+    /// 插入浮动式(四周型环绕)图片:先按内嵌式插入,再把该图片改为浮动式
+    /// </summary>
+    private static bool InsertWrapTextImage(this XWPFDocument server, Image image, System.Drawing.Imaging.ImageFormat format, double precentage = 1)
+    {
+        server.InsertInlineImage(image, format, precentage);
+        var body = server.Document.body;
+        var drawing = body.GetPArray(body.SizeOfPArray() - 1).GetRArray(0).GetDrawingArray(0);
+        var inline = drawing.inline[0];
+        drawing.inline.Clear();
+        drawing.anchor.Add(new CT_Anchor
+        {
+            simplePos = new NPOI.OpenXmlFormats.Dml.CT_Point2D(),
+            positionH = new CT_PosH { relativeFrom = ST_RelFromH.column, posOffset = 0 },
+            positionV = new CT_PosV { relativeFrom = ST_RelFromV.paragraph, posOffset = 0 },
+            extent = inline.extent,
+            effectExtent = inline.effectExtent ?? new CT_EffectExtent(),
+            wrapSquare = new CT_WrapSquare { wrapText = ST_WrapText.bothSides },
+            docPr = inline.docPr,
+            cNvGraphicFramePr = inline.cNvGraphicFramePr,
+            graphic = inline.graphic,
+            layoutInCell = true,
+            allowOverlap = true,
+        });
         return true;
     }
 
