@@ -1194,7 +1194,7 @@ namespace SolreTor.PublicCommons.ExtensionsToValue
                     if (ts == true)
                     {
                         key = keys!.FirstOrDefault(t => t == col.Caption || t == col.ColumnName)!;
-                        objArr = tab.AsEnumerable().Select(t => t[key]).ToArray();
+                        objArr = tab.AsEnumerable().Select(t => t[col]).ToArray();
                     }
                 }
 
