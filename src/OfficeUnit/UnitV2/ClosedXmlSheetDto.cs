@@ -374,7 +374,7 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
             var xlColor = XLColor.FromColor(ColorUtil.Convert2Color(color, "#000000"));
             if (columnIndex >= 0 && !(rowIndex < 0))
             {
-                _sheet.Cell(rowIndex, columnIndex).Style.Font.SetFontColor(xlColor);
+                _sheet.Cell(rowIndex + 1, columnIndex + 1).Style.Font.SetFontColor(xlColor);
                 return this;
             }
 
@@ -416,7 +416,7 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
 
             if (columnIndex >= 0 && !(rowIndex < 0))
             {
-                _sheet.Cell(rowIndex, columnIndex).Style.Fill.SetBackgroundColor(color);
+                _sheet.Cell(rowIndex + 1, columnIndex + 1).Style.Fill.SetBackgroundColor(color);
                 return this;
             }
 
@@ -451,7 +451,7 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
         {
             if (columnIndex >= 0 && !(rowIndex < 0))
             {
-                var fontStype = _sheet.Cell(rowIndex, columnIndex).Style.Font;
+                var fontStype = _sheet.Cell(rowIndex + 1, columnIndex + 1).Style.Font;
 
                 if (fontSize.HasValue) fontStype.SetFontSize(fontSize.Value);
                 if (fontName.IfNotEmpty()) fontStype.SetFontName(fontName);
