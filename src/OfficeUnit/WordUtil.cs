@@ -578,9 +578,8 @@ public static partial class WordUtil
         var drawing = body.GetPArray(body.SizeOfPArray() - 1).GetRArray(0).GetDrawingArray(0);
         var inline = drawing.inline[0];
         drawing.inline.Clear();
-        drawing.anchor.Add(new CT_Anchor
+        drawing.anchor = new List<CT_Anchor> { new CT_Anchor
         {
-            simplePos = new NPOI.OpenXmlFormats.Dml.CT_Point2D(),
             positionH = new CT_PosH { relativeFrom = ST_RelFromH.column, posOffset = 0 },
             positionV = new CT_PosV { relativeFrom = ST_RelFromV.paragraph, posOffset = 0 },
             extent = inline.extent,
@@ -591,7 +590,7 @@ public static partial class WordUtil
             graphic = inline.graphic,
             layoutInCell = true,
             allowOverlap = true,
-        });
+        } };
         return true;
     }
 
