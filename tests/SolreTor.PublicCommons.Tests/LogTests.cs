@@ -9,7 +9,7 @@ namespace SolreTor.PublicCommons.Tests;
 public class LogTests
 {
     private static string ReadLog(string dir, string name) =>
-        File.ReadAllText(Path.Combine(dir, $"{name}-{DateTime.Now:yyyy-MM-dd}.log"));
+        TestFiles.ReadShared(Path.Combine(dir, $"{name}-{DateTime.Now:yyyy-MM-dd}.log"));
 
     [Fact]
     public void LogHelper_WritesLevelsToTheDailyFile()

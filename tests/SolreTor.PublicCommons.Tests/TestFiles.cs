@@ -14,4 +14,13 @@ internal static class TestFiles
         Directory.CreateDirectory(dir);
         return dir;
     }
+
+    /// <summary>
+    /// The text of a file that other tests may be appending to at the same time.
+    /// </summary>
+    public static string ReadShared(string path)
+    {
+        using (var reader = new StreamReader(File.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+            return reader.ReadToEnd();
+    }
 }

@@ -12,12 +12,12 @@ namespace SolreTor.PublicCommons.Tests;
 
 public class WordTests
 {
-    private static Bitmap Picture()
+    private static Image Picture()
     {
-        var bitmap = new Bitmap(40, 20);
-        using (var g = Graphics.FromImage(bitmap))
-            g.Clear(Color.Green);
-        return bitmap;
+        var stream = new MemoryStream();
+        using (var bitmap = new Bitmap(40, 20))
+            bitmap.Save(stream, ImageFormat.Png);
+        return Image.FromStream(stream);
     }
 
     private static string PartXml(string path, string part)
@@ -63,7 +63,9 @@ public class WordTests
         Assert.Contains("页眉", PartXml(path, "word/header1.xml"));
         Assert.Equal(2, reopened.Tables.Count);
         Assert.Contains("pen", reopened.Tables[0].Rows[1].GetTableCells().Select(c => c.GetText()));
-        Assert.Equal(PictureType.PNG, (PictureType)Assert.Single(reopened.AllPictures).GetPictureType());
+        var picture = Assert.Single(reopened.AllPictures);
+        Assert.Equal(PictureType.PNG, (PictureType)picture.GetPictureType());
+        Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, picture.Data.Take(4));
 
         var xml = PartXml(path, "word/document.xml");
         Assert.Contains("<w:br w:type=\"page\"", xml);
