@@ -37,13 +37,14 @@ public class LogTests
     }
 
     [Fact]
-    public void LogHelper_DisabledLevelWritesNothing()
+    public void LogHelper_DisabledLevelOrNoFileFlag_WritesNoFile()
     {
         var dir = TestFiles.NewDir();
         var log = new LogHelper("quiet", dir) { IsInfoEnabled = false, IsWarnEnabled = false };
 
         log.Info(true, "hello");
         log.WarnFormat(true, "{0}", "w");
+        new LogHelper("loud", dir).Info(false, "console only");
 
         Assert.Empty(Directory.GetFiles(dir));
     }
