@@ -578,6 +578,8 @@ public static partial class WordUtil
         var drawing = body.GetPArray(body.SizeOfPArray() - 1).GetRArray(0).GetDrawingArray(0);
         var inline = drawing.inline[0];
         drawing.inline.Clear();
+        // simplePos is left out: NPOI writes it under the undeclared "a:" prefix and the file
+        // would no longer open.
         drawing.anchor = new List<CT_Anchor> { new CT_Anchor
         {
             positionH = new CT_PosH { relativeFrom = ST_RelFromH.column, posOffset = 0 },
