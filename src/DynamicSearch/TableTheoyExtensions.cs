@@ -394,21 +394,22 @@ namespace SolreTor.PublicCommons.DynamicSearch
             {
                 // In numbered mode the key is the number after "Item", so "Item3" gives 3 and the
                 // caption key "Item-1" gives -1, which must match a new2Old entry; in named mode
-                // the running counter i is used instead.
+                // the running counter i numbers the column and the key itself is the caption.
                 var key = config.UseNumberReplaceColNameOnCreated ? item.Key.Replace("Item", "").ToInt(0, true) : i++;
+                var caption = config.UseNumberReplaceColNameOnCreated ? new2Old[key] : item.Key;
                 string columnName = $"列{key}";
                 if (config.UseColNameAsSuffix)
                 {
                     // The pattern removes any run of leading prefixes such as "列2_列5_", so a name
                     // from an earlier join ("列2_列5_Price") becomes "Price" again.
-                    var orgName = config.AutoRemoteColNumberPrefixWhenUseColNameAsSuffix ? Regex.Replace(new2Old[key], "^(列\\d+_)+", "") : new2Old[key];
+                    var orgName = config.AutoRemoteColNumberPrefixWhenUseColNameAsSuffix ? Regex.Replace(caption, "^(列\\d+_)+", "") : caption;
                     columnName += $"_{orgName}";
                 }
                 old2New.Add(item.Key, columnName);
                 // The column type comes from the value in the first row; a null value there
                 // throws, and a later row whose value has another type is converted by the
                 // DataTable or rejected.
-                outDataTable.Columns.Add(new DataColumn() { ColumnName = columnName, Caption = new2Old[key], DataType = item.Value.GetType() });
+                outDataTable.Columns.Add(new DataColumn() { ColumnName = columnName, Caption = caption, DataType = item.Value.GetType() });
             }
             foreach (var item in result)
             {

@@ -183,11 +183,10 @@ namespace SolreTor.PublicCommons.Extensions
             {
                 // Matching uses the predicate, not the dictionary's own equality, so items the
                 // predicate calls the same share one number.
-                TSource first = dic.Keys.FirstOrDefault(t => isSamePredicateFunc(t, item));
+                var matched = dic.Keys.Where(t => isSamePredicateFunc(t, item)).Take(1).ToArray();
 
-                // A null result also covers a default value type, so an earlier key equal to
-                // default (for example 0 for int) is never matched and gets a new number.
-                if (first == null)
+                // An item that matches no earlier key gets a new number.
+                if (matched.Length == 0)
                 {
                     // Add throws ArgumentException for an item the dictionary already holds by its
                     // own equality, so a repeated item in source throws.
@@ -196,7 +195,7 @@ namespace SolreTor.PublicCommons.Extensions
                 }
                 else
                 {
-                    if (dic.TryGetValue(first, out int key))
+                    if (dic.TryGetValue(matched[0], out int key))
                     {
                         dic.Add(item, key);
                     }

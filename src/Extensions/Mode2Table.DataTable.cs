@@ -147,6 +147,8 @@ namespace SolreTor.PublicCommons.Extensions
         /// </summary>
         public static DataRow AddRowFrom<T>(this DataTable table,  T model, Dictionary<string, Dictionary<object, object>> valueMap = null, bool isDeclaredOnly = false)
         {
+            // CloneColumnFrom fills the property cache for a type not seen before.
+            if (T2PCache[typeof(T), isDeclaredOnly] == null) new DataTable().CloneColumnFrom(typeof(T), isDeclaredOnly: isDeclaredOnly);
             var props = T2PCache[typeof(T), isDeclaredOnly];
             var row   = table.NewRow();
             foreach (var prop in props)

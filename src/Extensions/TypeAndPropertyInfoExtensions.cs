@@ -239,7 +239,8 @@ namespace SolreTor.PublicCommons.Extensions
             {
                 foreach (var forwardProp in awaitForwardProps)
                 {
-                    var result = forwardProp.PropertyType.CalcPropertiesDictionary(false, resultDictionary);
+                    // An array is followed through its element type, as a list is through its indexer.
+                    var result = (forwardProp.PropertyType.GetElementType() ?? forwardProp.PropertyType).CalcPropertiesDictionary(false, resultDictionary);
                     if (result != null && result.Count > 0)
                     {
                         foreach (var item in result)

@@ -587,7 +587,8 @@ public class XmlUnit<T> where T : class, new()
                     bool isSubDeelClass = IsDeelSaveSubClass( t, null);
                     if (isSubDeelClass)
                     {
-                        isSubDeelClass = isSubDeelClass && SaveSinleClass(t, null, item, subElement);
+                        // The element is new, so its members are written as on a first save.
+                        isSubDeelClass = isSubDeelClass && InitSinleClass(t, null, item, subElement);
                     }
 
                     if (!isSubDeelClass && !isSubDeelSubArray) {

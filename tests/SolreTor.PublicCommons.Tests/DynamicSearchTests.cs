@@ -96,4 +96,36 @@ public class DynamicSearchTests
         Assert.All(result.Rows.Cast<DataRow>(), r => Assert.Equal("c", r["列3_Name"]));
         Assert.Equal(3, result.Rows.Count);
     }
+
+    [Fact]
+    public void Join_WithNamedColumns_CaptionsTheKeyAndEachSourceColumn()
+    {
+        var stock = new DataTable();
+        stock.Columns.Add("Key");
+        stock.Columns.Add("Qty", typeof(int));
+        stock.Rows.Add("k1", 10);
+        stock.Rows.Add("k2", 20);
+        stock.Rows.Add("k2", 21);
+        stock.Rows.Add("k3", 30);
+        var notes = new DataTable();
+        notes.Columns.Add("Code");
+        notes.Columns.Add("Note");
+        notes.Rows.Add("k2", "b2");
+        notes.Rows.Add("k3", "b3");
+        notes.Rows.Add("k4", "b4");
+        notes.Rows.Add("k4", "b4x");
+        TableTheoyConfig Config(SetsOperationEnum op) => new TableTheoyConfig
+            { SetsOperation = op, OutTableKeyColName = "Key", InTableKeyColName = "Code", UseNumberReplaceColNameOnCreated = false };
+        string[] Captions(DataTable t) => t.Columns.Cast<DataColumn>().Select(c => c.Caption).ToArray();
+
+        var aSubB = stock.Join(notes, Config(SetsOperationEnum.ASubB));
+        Assert.Equal(new[] { "关键列_差集", "Key", "Qty" }, Captions(aSubB));
+        Assert.Equal(new[] { "k1", "k1", "10" }, Texts(aSubB.Rows[0]));
+        var union = stock.Join(notes, Config(SetsOperationEnum.Union));
+        Assert.Equal(new[] { "关键列_并集", "Code", "Note", "Key", "Qty" }, Captions(union));
+        Assert.Equal(new[] { "k4", "k4,k4", "b4,b4x", "", "" }, Texts(union.Rows[3]));
+        var both = stock.Join(notes, Config(SetsOperationEnum.Intersection));
+        Assert.Equal(new[] { "k2", "k2", "k3" }, Keys(both));
+        Assert.Equal(new[] { "k2", "k2", "b2", "k2", "21" }, Texts(both.Rows[1]));
+    }
 }

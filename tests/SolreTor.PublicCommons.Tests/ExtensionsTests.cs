@@ -54,6 +54,14 @@ public class ExtensionsTests
     }
 
     [Fact]
+    public void GroupBy_ValueTypes_GiveAnUnmatchedItemANewGroup()
+    {
+        var (groups, _) = new[] { 0, 3, 4 }.GroupBy((a, b) => a % 2 == b % 2);
+        Assert.Equal(new[] { "0,4", "3" }, groups.Select(g => string.Join(",", g)));
+        Assert.Equal(new[] { 0, 0, 1 }, new[] { 2, 0, 5 }.ToObj2IntKeyPair((a, b) => a % 2 == b % 2).Values);
+    }
+
+    [Fact]
     public void Dictionaries_ReadAddAndSwap()
     {
         var map = new Dictionary<string, string> { ["a"] = "A" };
@@ -116,6 +124,24 @@ public class ExtensionsTests
         var search = numbered.ToDynamicSearchTable("people");
         Assert.Equal(new[] { "序号", "年龄", "姓名" }, search.ColumnName);
         Assert.Equal(2, search.Table.Count);
+    }
+
+    private class Pet
+    {
+        public string Nick { get; set; }
+        public int Age { get; set; }
+    }
+
+    [Fact]
+    public void AddRowFrom_ATypeNotSeenBefore_FillsTheMatchingColumns()
+    {
+        var table = new DataTable();
+        table.Columns.Add("Nick");
+        table.Columns.Add("Age", typeof(int));
+
+        table.AddRowFrom(new Pet { Nick = "Rex", Age = 4 });
+
+        Assert.Equal(new object[] { "Rex", 4 }, table.Rows[0].ItemArray);
     }
 
     [Fact]
@@ -190,7 +216,7 @@ public class ExtensionsTests
         Assert.Null(CustomTypeEnum.IntArray.CalcDefualtValue());
 
         var props = typeof(Team).CalcPropertiesDictionary();
-        Assert.Equal(new[] { "[Team]", "[String]", "[Person]", "[String[]]", "[Object]", "[List`1]" }, props.Keys);
+        Assert.Equal(new[] { "[Team]", "[String]", "[Person]", "[List`1]" }, props.Keys);
         Assert.Equal(new[] { "Name", "Age", "Vip", "Tags" }, props["[Person]"].Select(p => p.Name));
     }
 

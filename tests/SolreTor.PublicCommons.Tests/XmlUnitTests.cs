@@ -44,6 +44,30 @@ public class Contractor
     public DateTime Since { get; set; }
 }
 
+public class Branch
+{
+    public string Street { get; set; } = string.Empty;
+    public int No { get; set; }
+}
+
+public class Shop
+{
+    public string Name { get; set; } = string.Empty;
+    public List<Branch> Branches { get; set; } = new List<Branch>();
+}
+
+public class Badge
+{
+    public string Color { get; set; } = string.Empty;
+    public int Count { get; set; }
+}
+
+public class Club
+{
+    public string Name { get; set; } = string.Empty;
+    public Badge[] Badges { get; set; } = Array.Empty<Badge>();
+}
+
 public class XmlUnitTests
 {
     private static Contractor Sample() => new Contractor
@@ -119,5 +143,31 @@ public class XmlUnitTests
         var untouched = new Contractor { Name = "原值" };
         new XmlUnit<Contractor>(Path.Combine(TestFiles.NewDir(), "none.xml")).Load(untouched);
         Assert.Equal("原值", untouched.Name);
+    }
+
+    [Fact]
+    public void Save_OverAnExistingFile_WritesTheMembersOfListItems()
+    {
+        var path = Path.Combine(TestFiles.NewDir(), "shop.xml");
+        var shop = new Shop { Name = "s1", Branches = new List<Branch> { new Branch { Street = "a", No = 1 } } };
+        new XmlUnit<Shop>(path).Save(shop);
+        shop.Branches.Add(new Branch { Street = "b", No = 2 });
+
+        new XmlUnit<Shop>(path).Save(shop);
+
+        var loaded = new Shop();
+        new XmlUnit<Shop>(path).Load(loaded);
+        Assert.Equal(new[] { "a:1", "b:2" }, loaded.Branches.Select(b => $"{b.Street}:{b.No}"));
+    }
+
+    [Fact]
+    public void SaveAndLoad_AnArrayOfAClassUsedNowhereElse()
+    {
+        var path = Path.Combine(TestFiles.NewDir(), "club.xml");
+        new Club { Name = "c1", Badges = new[] { new Badge { Color = "gold", Count = 3 }, new Badge { Color = "red", Count = 1 } } }.XmlUnitSave(path);
+
+        var loaded = new Club().XmlUnitLoad(path);
+
+        Assert.Equal(new[] { "gold:3", "red:1" }, loaded.Badges.Select(b => $"{b.Color}:{b.Count}"));
     }
 }
