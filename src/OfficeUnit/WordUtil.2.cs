@@ -75,12 +75,13 @@ public static partial class WordUtil
     };
 
     /// <summary>
-    /// These ids must match the style ids registered in Init, "1" to "6"; 大标题 has no entry here, so
-    /// passing it to InsertHeading throws.
+    /// These ids must match the style ids registered in Init, "1" to "6"; 大标题, like 正文, has no
+    /// registered style and is written with its own StyleModel.
     /// </summary>
     private static readonly Dictionary<HeadingEnum, string> heading2sytleName = new Dictionary<HeadingEnum, string>()
     {
         {HeadingEnum.正文,""},
+        {HeadingEnum.大标题,""},
         {HeadingEnum.一级标题,"1"},
         {HeadingEnum.二级标题,"2"},
         {HeadingEnum.三级标题,"3"},

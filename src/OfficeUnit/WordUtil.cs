@@ -19,7 +19,7 @@ public static partial class WordUtil
     public static XWPFDocument Init(Graphics g= null)
     {
         // The Graphics object is kept in a static field and shared by every document, and
-        // Indentation depends on it; passing null makes every first-line indent a fixed 600 twips.
+        // Indentation depends on it; passing null makes every indented first line a fixed 600 twips.
         _g = g;
         var document = new XWPFDocument(); //创建空白文档
 
@@ -73,6 +73,16 @@ public static partial class WordUtil
             using (System.IO.FileStream fs = System.IO.File.Create(path))
             {
                 server.Write(fs);//往文件中写入，并保存内存
+            }
+            // NPOI 2.7.2 writes an anchor's simplePos under the undeclared "a:" prefix; it belongs to wp:.
+            using (var zip = new System.IO.Compression.ZipArchive(System.IO.File.Open(path, System.IO.FileMode.Open), System.IO.Compression.ZipArchiveMode.Update))
+            using (var part = zip.GetEntry("word/document.xml").Open())
+            {
+                var xml = new System.IO.StreamReader(part).ReadToEnd().Replace("<a:simplePos ", "<wp:simplePos ");
+                part.SetLength(0);
+                var writer = new System.IO.StreamWriter(part);
+                writer.Write(xml);
+                writer.Flush();
             }
         }
         catch (System.Exception ex)
@@ -225,7 +235,7 @@ public static partial class WordUtil
         if(style == null){
             style = HeadingStylePair[heading];
         }
-        // 正文 maps to an empty style id; a HeadingEnum with no entry here, such as 大标题, throws
+        // 正文 and 大标题 map to an empty style id; a HeadingEnum with no entry here throws
         // KeyNotFoundException even when a style is passed in.
         var sytleName = heading2sytleName[heading];
         para.Style = sytleName;
@@ -578,10 +588,11 @@ public static partial class WordUtil
         var drawing = body.GetPArray(body.SizeOfPArray() - 1).GetRArray(0).GetDrawingArray(0);
         var inline = drawing.inline[0];
         drawing.inline.Clear();
-        // simplePos is left out: NPOI writes it under the undeclared "a:" prefix and the file
-        // would no longer open.
+        // Save moves simplePos from the "a:" prefix NPOI writes it under to wp:.
         drawing.anchor = new List<CT_Anchor> { new CT_Anchor
         {
+            simplePos = new NPOI.OpenXmlFormats.Dml.CT_Point2D(),
+            relativeHeight = 1,
             positionH = new CT_PosH { relativeFrom = ST_RelFromH.column, posOffset = 0 },
             positionV = new CT_PosV { relativeFrom = ST_RelFromV.paragraph, posOffset = 0 },
             extent = inline.extent,
@@ -669,7 +680,7 @@ public static partial class WordUtil
     private static int Indentation(string fontname, int fontsize, int fontnum, FontStyle fontstyle)
     {
         if (_g == null)
-            return 600;
+            return fontnum == 0 ? 0 : 600;
         _g.PageUnit = GraphicsUnit.Point;
         // MeasureString returns points for the width of one "字"; multiplying by the character
         // count and by 20 gives twips, for example a 10 pt glyph × 2 × 20 = 400. The font size is

@@ -75,4 +75,40 @@ public class WordTests
         Assert.Contains("<wp:extent cx=\"254000\" cy=\"127000\"", xml);
         Assert.Contains("<wp:extent cx=\"508000\" cy=\"254000\"", xml);
     }
+
+    [Fact]
+    public void WrapTextPicture_AnchorStartsWithSimplePosAndHasARelativeHeight()
+    {
+        var path = Path.Combine(TestFiles.NewDir(), "wrap.docx");
+        var document = WordUtil.Init();
+        document.InsertImage(Picture(), ImageFormat.Png, ImagePostionEnum.WrapText, 0.5);
+
+        Assert.True(document.Save(path));
+
+        Assert.Matches("<wp:anchor [^>]*relativeHeight=\"\\d+\"[^>]*><wp:simplePos x=\"0\" y=\"0\"/>", PartXml(path, "word/document.xml"));
+        using (var stream = File.OpenRead(path))
+            Assert.Single(new XWPFDocument(stream).AllPictures);
+    }
+
+    [Fact]
+    public void Heading_大标题_IsWrittenWithItsOwnStyle()
+    {
+        var document = WordUtil.Init();
+
+        Assert.True(document.InsertHeading("总览", HeadingEnum.大标题));
+
+        var run = document.Paragraphs[0].Runs[0];
+        Assert.Equal(("总览", 24.0, true), (run.Text, run.FontSize, run.IsBold));
+    }
+
+    [Fact]
+    public void Headings_WithoutGraphics_GetNoFirstLineIndent()
+    {
+        var document = WordUtil.Init();
+
+        document.InsertHeading("概述", HeadingEnum.一级标题);
+        document.InsertTextOnNewLine("正文");
+
+        Assert.Equal(new[] { 0, 0, 600 }, document.Paragraphs.Select(p => System.Math.Max(p.IndentationFirstLine, 0)));
+    }
 }
