@@ -119,9 +119,11 @@ namespace SolreTor.PublicCommons.OfficeUnit
                 return (col: column, s: t);
             });
 
-            // Holds every column info, including those with IsExport false, so the width and
-            // format loop below counts them too.
-            var exportInfoArrLs = exportInfo != null && exportInfo.Any() ? exportInfo.ToArray() : Array.Empty<(DataColumn col, SheetColumnInfo s)>();
+            // Holds only the exported column infos, so the width and format loop below follows the
+            // sheet's columns.
+            var exportInfoArrLs = exportInfo != null && exportInfo.Any() ? exportInfo.Where(t => t.s.IsExport).ToArray() : Array.Empty<(DataColumn col, SheetColumnInfo s)>();
+            // A column with IsExport false is left out of the sheet altogether.
+            var exportTable = table.Copy().RemoveColumns(exportInfo.Where(t => !t.s.IsExport).Select(t => t.col.ColumnName).ToArray());
 
             //第几行开始载入数据
             var dataRowStartIndex = 0;
@@ -130,8 +132,7 @@ namespace SolreTor.PublicCommons.OfficeUnit
 
             if (isAutoCreateCaptionRow)
             {//判断是否需要自动生成表头
-                // Only exported captions are written, but the data below is written from the whole
-                // table, so with a hidden column the captions and data columns no longer line up.
+                // Only exported captions are written, like the data below.
                 sheet.InsertData(0, 0, infos.Where(t => t.IsExport).Select(t => t.Caption), true);
                 //设置表头样式
                 sheet.SetCellStyle(dataRowStartIndex, -1, captionStyle);
@@ -145,25 +146,23 @@ namespace SolreTor.PublicCommons.OfficeUnit
             }
 
             //写入数据
-            sheet.InsertData(dataRowStartIndex, 0, table);
+            sheet.InsertData(dataRowStartIndex, 0, exportTable);
 
 
 
             if (rowStyles.IfNotEmpty())
             {
-                foreach (var rowStyle in rowStyles)
+                for (var rowIndex = 0; rowIndex < table.Rows.Count; rowIndex++)
                 {
+                    // Each table row takes the last row style that matches it, by SrcRowIndex or by value.
+                    var rowStyle = CalcRowStyleInfo(rowStyles, table.Rows[rowIndex]);
+                    if (rowStyle == null) continue;
                     if (rowStyle.SrcColName.IsNullOrEmpty())
-                        sheet.SetCellStyle(rowStyle.SrcRowIndex.Value + ((rowAdded == 0) ? 1 : 0), -1, rowStyle);
+                        sheet.SetCellStyle(rowIndex + ((rowAdded == 0) ? 1 : 0), -1, rowStyle);
                     else
                     {
-                        // The row style applies only if its condition matches that source row;
-                        // SrcRowIndex must be within table.Rows.
-                        if (rowStyle.IsMatch(table.Rows[rowStyle.SrcRowIndex.Value]))
-                        {
-                            var colIndex = table.Columns.IndexOf(table.Columns[rowStyle.SrcColName]);
-                            sheet.SetCellStyle(rowStyle.SrcRowIndex.Value + ((rowAdded == 0) ? 1 : 0), colIndex, rowStyle);
-                        }
+                        var colIndex = exportTable.Columns.IndexOf(exportTable.Columns[rowStyle.SrcColName]);
+                        sheet.SetCellStyle(rowIndex + ((rowAdded == 0) ? 1 : 0), colIndex, rowStyle);
                     }
                 }
             }

@@ -101,9 +101,8 @@ namespace SolreTor.PublicCommons.OfficeUnit
             {
                 var rowCount = sheet.LastRowNum;
                 // Without merged captions, width is the widest of up to the first 100 rows from
-                // the caption row. The "<" against LastRowNum leaves the last row out of this
-                // scan.
-                for (var i = startCaptionRow; i < rowCount && i < 100; i++)
+                // the caption row, the last row included.
+                for (var i = startCaptionRow; i <= rowCount && i < 100; i++)
                 {
                     var tmprow = sheet.GetRow(i);
                     var tmpendColumnIndex = tmprow?.LastCellNum ?? 0;

@@ -54,28 +54,30 @@ namespace SolreTor.PublicCommons.OfficeUnit
             toStyle.IsBold = formStyle != null && formStyle.IsBold.HasValue ? formStyle.IsBold : this.IsBold;
             toStyle.IsItalic = formStyle != null && formStyle.IsItalic.HasValue ? formStyle.IsItalic : this.IsItalic;
             toStyle.UseHtmlFormart2RichText = formStyle != null && formStyle.UseHtmlFormart2RichText.HasValue ? formStyle.UseHtmlFormart2RichText : this.UseHtmlFormart2RichText;
-            // Cell members are merged only when both toStyle and formStyle are cells. toCell
-            // starts from new(), so this style's own cell members are never carried over.
+            // Cell members are merged only when both toStyle and formStyle are cells; this style
+            // fills them when it is a cell too.
             if ((object)toStyle is SheetCellStyle toCell && (object)formStyle is SheetCellStyle formCell)
             {
-                toCell.SrcRowIndex = !formCell.SrcRowIndex.HasValue ? toCell.SrcRowIndex : formCell.SrcRowIndex;
-                toCell.SrcColIndex = !formCell.SrcColIndex.HasValue ? toCell.SrcColIndex : formCell.SrcColIndex;
-                // Zero counts as unset here, so formCell's index 0 never overrides the target's
+                var selfCell = this as SheetCellStyle ?? toCell;
+                toCell.SrcRowIndex = !formCell.SrcRowIndex.HasValue ? selfCell.SrcRowIndex : formCell.SrcRowIndex;
+                toCell.SrcColIndex = !formCell.SrcColIndex.HasValue ? selfCell.SrcColIndex : formCell.SrcColIndex;
+                // Zero counts as unset here, so formCell's index 0 never overrides this style's
                 // value.
-                toCell.RowIndex = formCell.RowIndex == 0 ? toCell.RowIndex : formCell.RowIndex;
-                toCell.ColumnIndex = formCell.ColumnIndex == 0 ? toCell.ColumnIndex : formCell.ColumnIndex;
-                toCell.Contents = formCell.Contents.IsNullOrEmpty() ? toCell.Contents : formCell.Contents;
+                toCell.RowIndex = formCell.RowIndex == 0 ? selfCell.RowIndex : formCell.RowIndex;
+                toCell.ColumnIndex = formCell.ColumnIndex == 0 ? selfCell.ColumnIndex : formCell.ColumnIndex;
+                toCell.Contents = formCell.Contents.IsNullOrEmpty() ? selfCell.Contents : formCell.Contents;
                 // 合并 is the default mode and counts as unset here.
-                toCell.StyleMergeMode = formCell.StyleMergeMode == SheetStyleMergeModeEnum.合并 ? toCell.StyleMergeMode : formCell.StyleMergeMode;
-                // Each formCell format field wins over toCell's where set. Fields unset in both
+                toCell.StyleMergeMode = formCell.StyleMergeMode == SheetStyleMergeModeEnum.合并 ? selfCell.StyleMergeMode : formCell.StyleMergeMode;
+                // Each formCell format field wins over this style's where set. Fields unset in both
                 // stay null.
-                toCell.CellFormat = SheetCellFormat.MergeOrDefault(false, formCell.CellFormat, toCell.CellFormat);
+                toCell.CellFormat = SheetCellFormat.MergeOrDefault(false, formCell.CellFormat, selfCell.CellFormat);
             }
             if ((object)toStyle is SheetRowStyle toRow && (object)formStyle is SheetRowStyle formRow)
             {
-                toRow.SrcRowIndex = !formRow.SrcRowIndex.HasValue ? toRow.SrcRowIndex : formRow.SrcRowIndex;
-                toRow.SrcColName = formRow.SrcColName.IsNullOrEmpty() ? toRow.SrcColName : formRow.SrcColName;
-                toRow.SrcColNameInValues = formRow.SrcColNameInValues.IsNullOrEmpty() ? toRow.SrcColNameInValues : formRow.SrcColNameInValues;
+                var selfRow = this as SheetRowStyle ?? toRow;
+                toRow.SrcRowIndex = !formRow.SrcRowIndex.HasValue ? selfRow.SrcRowIndex : formRow.SrcRowIndex;
+                toRow.SrcColName = formRow.SrcColName.IsNullOrEmpty() ? selfRow.SrcColName : formRow.SrcColName;
+                toRow.SrcColNameInValues = formRow.SrcColNameInValues.IsNullOrEmpty() ? selfRow.SrcColNameInValues : formRow.SrcColNameInValues;
             }
             return toStyle;
         }

@@ -73,6 +73,19 @@ public class ExcelReaderTests
     }
 
     [Fact]
+    public void WithoutMergedCaptions_AWiderLastRowKeepsItsCells()
+    {
+        var path = Write(new HSSFWorkbook(), "wide.xls",
+            new[] { "k", "v" },
+            new[] { "a", "1" },
+            new[] { "Total", "1", "note" });
+
+        var table = new NpoiExcelReader(path).GetDataTable(null, out _, isMergeRangeCaption: false);
+
+        Assert.Equal(new[] { "Total", "1", "note" }, Rows(table).Last());
+    }
+
+    [Fact]
     public void MergeHelpers_FindRegionsInARectangle()
     {
         var path = Write(new XSSFWorkbook(), "helpers.xlsx", new[] { "Info", "", "Score" }, new[] { "Name", "Age", "" });

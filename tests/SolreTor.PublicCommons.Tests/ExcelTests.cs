@@ -94,6 +94,44 @@ public class ExcelTests
     }
 
     [Fact]
+    public void ExportByTable_LeavesOutAColumnThatIsNotExported()
+    {
+        var table = Numbers(1);
+        table.Columns.Add("Region").SetOrdinal(1);
+        table.Rows[0]["Region"] = "East";
+        var workbook = ExcelUtil.Init();
+
+        var sheet = workbook.ExportByTable("H", table, new ExportByTableConfig
+        {
+            SrcColumnInfos = new[] { new SheetColumnInfo { SrcName = "Region", IsExport = false }, new SheetColumnInfo { SrcName = "Score", ColumnWidth = 30 } },
+        });
+
+        var xl = (IXLWorksheet)sheet.InnerSheet;
+        Assert.Equal(new[] { "Id", "Name", "Score", "" }, xl.Row(1).Cells(1, 4).Select(c => c.GetString()));
+        Assert.Equal(new[] { "1", "n1", "1.5", "" }, xl.Row(2).Cells(1, 4).Select(c => c.GetString()));
+        Assert.Equal(30, xl.Column(3).Width);
+    }
+
+    [Fact]
+    public void ExportByTable_RowStylesMatchedByValue()
+    {
+        var workbook = ExcelUtil.Init();
+
+        var sheet = workbook.ExportByTable("V", Numbers(4), new ExportByTableConfig
+        {
+            RowStyles = new[]
+            {
+                new SheetRowStyle { SrcColName = "Name", SrcColNameInValues = new object[] { "n2", "n4" }, IsBold = true },
+                new SheetRowStyle { SrcRowIndex = 0, IsItalic = true },
+            },
+        });
+
+        Assert.Equal(new[] { false, true, false, true }, Enumerable.Range(1, 4).Select(r => sheet.IsMatchCellStyle(r, 1, new StyleModel { IsBold = true })));
+        Assert.False(sheet.IsMatchCellStyle(2, 0, new StyleModel { IsBold = true }));
+        Assert.True(sheet.IsMatchCellStyle(1, 2, new StyleModel { IsItalic = true }));
+    }
+
+    [Fact]
     public void ExportByTable_GroupLabelGoesIntoItsOwnRow()
     {
         var path = Path.Combine(TestFiles.NewDir(), "group.xlsx");
@@ -151,6 +189,21 @@ public class ExcelTests
     }
 
     [Fact]
+    public void Workbook_SavesUnderABareFileNameInTheCurrentFolder()
+    {
+        var workbook = new ClosedXmlWorkbookDto();
+        workbook.AddSheet("one");
+        var name = $"bare-{Guid.NewGuid():N}.xlsx";
+
+        try
+        {
+            Assert.True(workbook.Save(name));
+            Assert.Equal("one", new XLWorkbook(name).Worksheets.Single().Name);
+        }
+        finally { File.Delete(name); }
+    }
+
+    [Fact]
     public void Sheet_StylesLayoutPicturesAndComments()
     {
         var path = Path.Combine(TestFiles.NewDir(), "sheet.xlsx");
@@ -196,6 +249,12 @@ public class ExcelTests
         var merged = baseStyle.CopyMergeFrom<SheetCellStyle>(new SheetCellStyle { FontSize = 14, FontName = " ", RowIndex = 3, CellFormat = new SheetCellFormat { DateTimeFormat = "yyyy" } });
         Assert.Equal((14, "Arial", true, 3, "yyyy"), (merged.FontSize, merged.FontName, merged.IsBold, merged.RowIndex, merged.CellFormat.DateTimeFormat));
         Assert.Null(merged.CellFormat.IsHideWhenValueIsZero);
+
+        var cell = new SheetCellStyle { RowIndex = 3, ColumnIndex = 2, Contents = new[] { "c" }, CellFormat = new SheetCellFormat { DateTimeFormat = "yyyy-MM" }, IsBold = true }
+            .CopyMergeFrom<SheetCellStyle>(new SheetCellStyle { FontSize = 9 });
+        Assert.Equal((9, true, 3, 2, "c", "yyyy-MM"), (cell.FontSize, cell.IsBold, cell.RowIndex, cell.ColumnIndex, cell.Contents.Single(), cell.CellFormat.DateTimeFormat));
+        var row = new SheetRowStyle { SrcRowIndex = 2, SrcColName = "Name" }.CopyMergeFrom<SheetRowStyle>(new SheetRowStyle { IsBold = true });
+        Assert.Equal((2, "Name", true), (row.SrcRowIndex, row.SrcColName, row.IsBold));
 
         var partial = new StyleModel { IsItalic = true };
         partial.MergeIfSelfNULL(baseStyle);

@@ -185,9 +185,8 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
             {
                 throw new ArgumentException("仅支持 .xlsx 类型的文件导出");
             }
-            // For a bare file name such as "a.xlsx" this is an empty string, which
-            // Directory.Exists reports as missing.
-            var direcotry = Path.GetDirectoryName(path);
+            // The folder of the full path, so a bare file name such as "a.xlsx" checks the current folder.
+            var direcotry = Path.GetDirectoryName(Path.GetFullPath(path));
             if (!Directory.Exists(direcotry))
             {
                 throw new IOException($"【{direcotry}】路径不存在");
