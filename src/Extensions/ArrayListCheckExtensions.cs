@@ -182,28 +182,12 @@ namespace SolreTor.PublicCommons.Extensions
             foreach (var item in source)
             {
                 // Matching uses the predicate, not the dictionary's own equality, so items the
-                // predicate calls the same share one number.
-                var matched = dic.Keys.Where(t => isSamePredicateFunc(t, item)).Take(1).ToArray();
-
-                // An item that matches no earlier key gets a new number.
-                if (matched.Length == 0)
-                {
-                    // Add throws ArgumentException for an item the dictionary already holds by its
-                    // own equality, so a repeated item in source throws.
-                    dic.Add(item, tmpIndex++);
-
-                }
-                else
-                {
-                    if (dic.TryGetValue(matched[0], out int key))
-                    {
-                        dic.Add(item, key);
-                    }
-                    else
-                    {
-                        dic.Add(item, tmpIndex++);
-                    }
-                }
+                // predicate calls the same share one number; an item that matches no earlier key
+                // gets a new number.
+                var matchedKey = dic.Where(t => isSamePredicateFunc(t.Key, item)).Select(t => (int?)t.Value).FirstOrDefault();
+                // Add throws ArgumentException for an item the dictionary already holds by its
+                // own equality, so a repeated item in source throws.
+                dic.Add(item, matchedKey ?? tmpIndex++);
             }
 
             return dic;
