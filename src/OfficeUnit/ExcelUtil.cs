@@ -122,8 +122,10 @@ namespace SolreTor.PublicCommons.OfficeUnit
             // Holds only the exported column infos, so the width and format loop below follows the
             // sheet's columns.
             var exportInfoArrLs = exportInfo != null && exportInfo.Any() ? exportInfo.Where(t => t.s.IsExport).ToArray() : Array.Empty<(DataColumn col, SheetColumnInfo s)>();
-            // A column with IsExport false is left out of the sheet altogether.
-            var exportTable = table.Copy().RemoveColumns(exportInfo.Where(t => !t.s.IsExport).Select(t => t.col.ColumnName).ToArray());
+            // A column with IsExport false is left out of the sheet altogether; the table is copied
+            // only when there is such a column, since RemoveColumns changes the table it is given.
+            var hiddenNames = exportInfo.Where(t => !t.s.IsExport).Select(t => t.col.ColumnName).ToArray();
+            var exportTable = hiddenNames.Length == 0 ? table : table.Copy().RemoveColumns(hiddenNames);
 
             //第几行开始载入数据
             var dataRowStartIndex = 0;
