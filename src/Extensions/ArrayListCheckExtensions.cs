@@ -181,12 +181,12 @@ namespace SolreTor.PublicCommons.Extensions
 
             foreach (var item in source)
             {
+                // A repeated item keeps the number it got the first time.
+                if (dic.ContainsKey(item)) continue;
                 // Matching uses the predicate, not the dictionary's own equality, so items the
                 // predicate calls the same share one number; an item that matches no earlier key
                 // gets a new number.
                 var matchedKey = dic.Where(t => isSamePredicateFunc(t.Key, item)).Select(t => (int?)t.Value).FirstOrDefault();
-                // Add throws ArgumentException for an item the dictionary already holds by its
-                // own equality, so a repeated item in source throws.
                 dic.Add(item, matchedKey ?? tmpIndex++);
             }
 

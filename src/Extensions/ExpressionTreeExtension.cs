@@ -67,13 +67,16 @@ namespace SolreTor.PublicCommons.Extensions
             MemberExpression indexExpression = Expression.Property(Expression.Property(rowParam, "Table"), "Columns");
             
             MethodCallExpression right = Expression.Call(indexExpression, "get_Item", null, Expression.Constant(colName));
-            BinaryExpression condition = Expression.Equal(Expression.Property(right, "DataType"), Expression.Constant(type));
+            // A DBNull cell in a typed column also takes the fallback path, since Field<T> of a
+            // value type throws on it.
+            BinaryExpression condition = Expression.AndAlso(Expression.Equal(Expression.Property(right, "DataType"), Expression.Constant(type)),
+                Expression.Not(Expression.Call(rowParam, "IsNull", null, Expression.Constant(colName))));
             // The fallback path reads row[colName], turns it to text and parses it, so a DBNull
-            // cell calls ToString on DBNull.Value.
+            // cell gives "" and so the type's default value.
             var expr1 = ConvertWithToTypeValue(Property(rowParam, "Item", colName), type);
 
-            // Field<T> is called only when the column type matches exactly, because it throws
-            // InvalidCastException on a mismatch.
+            // Field<T> is called only when the column type matches exactly and the cell holds a
+            // value, because it throws InvalidCastException otherwise.
             var es = Expression.Condition(condition, Expression.Call(typeof(DataRowExtensions), "Field", new Type[] { type }, rowParam, Expression.Constant(colName)), expr1);
 
             return es;

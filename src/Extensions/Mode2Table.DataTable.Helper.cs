@@ -34,10 +34,10 @@ namespace SolreTor.PublicCommons.Extensions
                 if (table.Columns.Contains(name + "1"))
                 {
                     var numberColumns = new DataColumn[table.Columns.Count];
-                    var regNumber     = new System.Text.RegularExpressions.Regex(name + @"(\d+)", System.Text.RegularExpressions.RegexOptions.Compiled);
+                    var regNumber     = new System.Text.RegularExpressions.Regex("^" + name + @"(\d+)$", System.Text.RegularExpressions.RegexOptions.Compiled);
                     table.Columns.CopyTo(numberColumns, 0);
-                    // The pattern is unanchored, so a column such as "xint7" also matches and
-                    // counts toward the highest suffix.
+                    // The pattern is anchored, so a column such as "xint7" does not count toward
+                    // the highest suffix.
                     var newIndex = numberColumns.Select(t => t.ColumnName).Where(t => regNumber.IsMatch(t)).Max(t => regNumber.Match(t).Groups[1].Value.ToLong());
                     newIndex++;
                     var newName = $"{name}{newIndex}";
@@ -118,6 +118,12 @@ namespace SolreTor.PublicCommons.Extensions
 
             //数据
             if (list.IsNullOrEmpty()) return table;
+            // A non-class type has its single column, and each value becomes one row.
+            if (typeof(T).IsClass == false)
+            {
+                foreach (var model in list) table.Rows.Add(model);
+                return table;
+            }
             // The cache was filled by the CloneColumnFrom call above; a null entry means there are
             // no properties to read rows from.
             var props = T2PCache[typeof(T), isDeclaredOnly];

@@ -25,10 +25,10 @@ namespace SolreTor.PublicCommons.Extensions
             table.Columns.CopyTo(cols, 0);
             var colName = cols.Select(t => t.ColumnName).ToArray();
             int      index = 0;
-            // A nameSorts entry that matches only a caption is later looked up as a column name in
-            // the Columns indexer.
+            // A nameSorts entry that matches only a caption stands for that column's name.
             var index2 = nameSorts.
-                Where(t => cols.Any(tt => tt.ColumnName == t || tt.Caption == t)).
+                Select(t => table.Columns.Contains(t) ? t : cols.FirstOrDefault(tt => tt.Caption == t)?.ColumnName).
+                Where(t => t != null).
 
                 ToDictionary(t => t, v => index++);
             foreach (var item in colName)

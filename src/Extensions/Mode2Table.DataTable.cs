@@ -207,7 +207,8 @@ namespace SolreTor.PublicCommons.Extensions
                     }
                     else
                     {
-                        if (cusType == CustomTypeEnum.Boolean)
+                        // A bool column keeps the bool; an object column shows "是" or "否".
+                        if (cusType == CustomTypeEnum.Boolean && colType != typeof(bool))
                         {
                             valueStr = value.ToString().ToBoolean() == true ? "是" : "否";
                         }

@@ -60,9 +60,9 @@ namespace SolreTor.PublicCommons.Extensions
             if (tName == "nullable")
             {
                 tnTe = CustomTypeEnum.Nullable;
-                // When t is a collection, GetUnderlyingType(t) returns null, so tName stays
-                // "nullable" and the switch default applies.
-                Type nullableType = Nullable.GetUnderlyingType(t);
+                // For a collection the element type is unwrapped, so List<int?> gives
+                // Array|Nullable|Int.
+                Type nullableType = Nullable.GetUnderlyingType(te == CustomTypeEnum.Array ? (t.GetElementType() ?? t.GetGenericArguments().First()) : t);
                 if (nullableType != null)
                 {
                     tName = nullableType.GetCustomTypeName();
@@ -226,7 +226,8 @@ namespace SolreTor.PublicCommons.Extensions
         public static Dictionary<string, PropertyInfo[]> CalcPropertiesDictionary(this Type type, bool isTopLevel = true, Dictionary<string, PropertyInfo[]> parentDictionary = null)
         {
             PropertyInfo[] ps = type.GetProperties();
-            Dictionary<string, PropertyInfo[]> resultDictionary = new Dictionary<string, PropertyInfo[]>();
+            // Starts from the parent's entries, so every type already on the walk is known here.
+            Dictionary<string, PropertyInfo[]> resultDictionary = parentDictionary == null ? new Dictionary<string, PropertyInfo[]>() : new Dictionary<string, PropertyInfo[]>(parentDictionary);
             // Nested structs are not listed; the top-level type is always listed.
             if (type.IsClass || isTopLevel)
             {
@@ -240,19 +241,20 @@ namespace SolreTor.PublicCommons.Extensions
                 foreach (var forwardProp in awaitForwardProps)
                 {
                     // An array is followed through its element type, as a list is through its indexer.
-                    var result = (forwardProp.PropertyType.GetElementType() ?? forwardProp.PropertyType).CalcPropertiesDictionary(false, resultDictionary);
+                    var forwardType = forwardProp.PropertyType.GetElementType() ?? forwardProp.PropertyType;
+                    // A type that is already listed is not walked again, so types that refer to
+                    // themselves or to each other end the walk.
+                    if (resultDictionary.ContainsKey(forwardType.CalcPropertiesDirSingleKeyStr()))
+                    {
+                        continue;
+                    }
+                    var result = forwardType.CalcPropertiesDictionary(false, resultDictionary);
                     if (result != null && result.Count > 0)
                     {
                         foreach (var item in result)
                         {
                             resultDictionary[item.Key] = item.Value;
                         }
-                    }
-                    // Stops following further properties once the parent already holds this type's
-                    // key. This limits repeated walks when types refer to each other.
-                    if (parentDictionary?.ContainsKey(type.CalcPropertiesDirSingleKeyStr()) ?? false)
-                    {
-                        break;
                     }
                 }
             }

@@ -27,6 +27,11 @@ public class ExtensionsTests
         public List<int> Scores { get; set; }
     }
 
+    public class Chain
+    {
+        public Chain Next { get; set; }
+    }
+
     [Fact]
     public void Sequences_CheckAndCombine()
     {
@@ -51,6 +56,7 @@ public class ExtensionsTests
         Assert.Equal(new[] { "a,A", "B,b", "c" }, groups.Select(g => string.Join(",", g)));
         Assert.Equal(5, new[] { "x", "y" }.ToObj2IntKeyPair((x, y) => x == y, 5)["x"]);
         Assert.Throws<ArgumentNullException>(() => new[] { "x" }.GroupBy((Func<string, string, bool>)null));
+        Assert.Equal(new[] { "a,a", "b" }, new[] { "a", "b", "a" }.GroupBy((x, y) => x == y).Item1.Select(g => string.Join(",", g)));
     }
 
     [Fact]
@@ -94,6 +100,8 @@ public class ExtensionsTests
         Assert.Equal("姓名", table.Columns["Name"].Caption);
         Assert.Equal(new object[] { "Ann", 30, "是", "x,y" }, table.Rows[0].ItemArray);
         Assert.Equal("否", table.Rows[1]["Vip"]);
+        Assert.Equal(new object[] { 3, 5 }, new[] { 3, 5 }.ToDataTable().Rows.Cast<DataRow>().Select(r => r["int1"]));
+        Assert.Equal("Name", table.Copy().SetSorts(new[] { "Age", "姓名" }).Columns[1].ColumnName);
 
         var clone = new DataTable().CloneColumnFrom(typeof(int));
         clone.CloneColumnFrom(typeof(int));
@@ -142,6 +150,10 @@ public class ExtensionsTests
         table.AddRowFrom(new Pet { Nick = "Rex", Age = 4 });
 
         Assert.Equal(new object[] { "Rex", 4 }, table.Rows[0].ItemArray);
+        var flags = new DataTable();
+        flags.Columns.Add("Vip", typeof(bool));
+        flags.AddRowFrom(new Person { Vip = true });
+        Assert.Equal(true, flags.Rows[0]["Vip"]);
     }
 
     [Fact]
@@ -202,6 +214,7 @@ public class ExtensionsTests
     {
         Assert.Equal(CustomTypeEnum.IntNullable, typeof(int?).CalcCustomTypeEnum());
         Assert.Equal(CustomTypeEnum.IntArray, typeof(List<int>).CalcCustomTypeEnum());
+        Assert.Equal(CustomTypeEnum.IntArray | CustomTypeEnum.Nullable, typeof(List<int?>).CalcCustomTypeEnum());
         Assert.Equal(CustomTypeEnum.StrArray, typeof(string[]).CalcCustomTypeEnum());
         Assert.Equal(CustomTypeEnum.Enums, typeof(DayOfWeek).CalcCustomTypeEnum());
         Assert.Equal(CustomTypeEnum.Unknow, typeof(Person).CalcCustomTypeEnum());
@@ -218,6 +231,7 @@ public class ExtensionsTests
         var props = typeof(Team).CalcPropertiesDictionary();
         Assert.Equal(new[] { "[Team]", "[String]", "[Person]", "[List`1]" }, props.Keys);
         Assert.Equal(new[] { "Name", "Age", "Vip", "Tags" }, props["[Person]"].Select(p => p.Name));
+        Assert.Equal(new[] { "[Chain]" }, typeof(Chain).CalcPropertiesDictionary().Keys);
     }
 
     [Fact]
@@ -234,6 +248,12 @@ public class ExtensionsTests
 
         Assert.True(filter(table.Rows[0]));
         Assert.False(filter(table.Rows[1]));
+        var typed = new DataTable();
+        typed.Columns.Add("Age", typeof(int));
+        typed.Rows.Add(42);
+        typed.Rows.Add(DBNull.Value);
+        Assert.True(filter(typed.Rows[0]));
+        Assert.False(filter(typed.Rows[1]));
         Assert.Equal(typeof(decimal), DynamicSearch.TheoryParamTypeEnum.Decimal.ToSystemType());
     }
 }
