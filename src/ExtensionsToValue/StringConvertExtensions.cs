@@ -638,12 +638,11 @@ namespace SolreTor.PublicCommons.ExtensionsToValue
                     return (isOK = double.TryParse(str, out double td) && !double.IsInfinity(td) && !double.IsNaN(td)) ? (T)(object)td : defaultValue;
 
                 case "decimal":
-                    // Exponent form is detected by a lowercase 'e', which the public overload
-                    // guarantees by lowercasing first. It is parsed with invariant symbols and
-                    // NumberStyles.Float, so "1e3" gives 1000. Text without 'e' uses the current
-                    // culture and NumberStyles.Number, which accepts group separators but not
-                    // exponents.
-                    return str.Contains("e") ? (isOK = decimal.TryParse(str, System.Globalization.NumberStyles.Float, new System.Globalization.NumberFormatInfo(), out decimal tde)) ? (T)(object)tde : defaultValue : (isOK = decimal.TryParse(str, out decimal tdr)) ? (T)(object)tdr : defaultValue;
+                    // Exponent form is detected by an 'e' or 'E'. It is parsed with invariant
+                    // symbols and NumberStyles.Float, so "1e3" gives 1000. Text without it uses
+                    // the current culture and NumberStyles.Number, which accepts group separators
+                    // but not exponents.
+                    return str.ToLower().Contains("e") ? (isOK = decimal.TryParse(str, System.Globalization.NumberStyles.Float, new System.Globalization.NumberFormatInfo(), out decimal tde)) ? (T)(object)tde : defaultValue : (isOK = decimal.TryParse(str, out decimal tdr)) ? (T)(object)tdr : defaultValue;
 
                 case "datetime":
                     string str2 = str.Trim();
@@ -657,12 +656,9 @@ namespace SolreTor.PublicCommons.ExtensionsToValue
                     {
                         var ci = CultureInfo.InvariantCulture;
                         isOK = DateTime.TryParseExact(str, dateFormat, ci, DateTimeStyles.None, out DateTime tdiToF);
-                        // When isOnlyFormatDateWhenNotEmpty is true, the exact-format result is
-                        // returned whether or not it parsed. A failed parse then yields
-                        // DateTime.MinValue, and the built-in layouts are never tried. A failed
-                        // exact parse falls through to string2DateTime only when the flag is
-                        // false.
-                        if (isOnlyFormatDateWhenNotEmpty || isOK)
+                        // Only a successful exact parse is returned; a failed one falls through to
+                        // the built-in layouts and then to defaultValue.
+                        if (isOK)
                         {
                             return (T)(object)tdiToF;
                         }
@@ -701,8 +697,9 @@ namespace SolreTor.PublicCommons.ExtensionsToValue
         public static T ToTypeValue<T>(this string strObj, T defaultValue, T nullOrEmptyValue, bool isNullOrWhiteSpaceReturnFalse, string? dateFormat = null, bool isOnlyFormatDateWhenNotEmpty = true)
         {
             // Input is lowercased and trimmed once here, so every parser below sees "true" or
-            // "1e5" rather than "True" or "1E5". Enum text also reaches ToEnum in lowercase.
-            string? str = strObj?.ToLower().Trim();
+            // "1e5" rather than "True" or "1E5". Enum text is only trimmed, since enum names are
+            // matched case-sensitively.
+            string? str = typeof(T).IsEnum ? strObj?.Trim() : strObj?.ToLower().Trim();
             // The resolved name must equal one of the case labels in the private overload
             // ("string", "bool", "short", ..., "datetime", "enum"). For non-blank input, any other
             // name throws NotSupportedException rather than returning defaultValue.
@@ -1180,10 +1177,9 @@ namespace SolreTor.PublicCommons.ExtensionsToValue
                 if (isIndexValue)
                 {
                     ts = indexs!.Any(t => t == i);
-                    // The pair is looked up by the index written as plain digits. Keys must
-                    // therefore be given as "2", not "02" or " 2"; otherwise the lookup throws
-                    // KeyNotFoundException even though the key parsed.
-                    key = $"{i}";
+                    // The pair is looked up by the key that reads as this index, so "02" and " 2"
+                    // both match column 2.
+                    key = summarInfoPair.Keys.FirstOrDefault(t => t.ToInt(-1, false) == i) ?? string.Empty;
                     objArr = tab.AsEnumerable().Select(t => t[i]).ToArray();
                 }
                 else

@@ -35,6 +35,7 @@ public class ValueTests
         Assert.Equal(0, "  ".ToIntNullable());
         Assert.Equal(3, "3".ToIntNullable());
         Assert.Equal(DayOfWeek.Friday, "5".ToTypeValue(DayOfWeek.Monday, DayOfWeek.Sunday, true));
+        Assert.Equal(DayOfWeek.Friday, "Friday".ToTypeValue(DayOfWeek.Monday, DayOfWeek.Sunday, true));
         Assert.Throws<NotSupportedException>(() => "1".ToTypeValue(new object(), null, true));
     }
 
@@ -48,8 +49,8 @@ public class ValueTests
         Assert.Equal(DateTime.MinValue, "9998-12-31 08:00:00".ToDateTime());
         Assert.Equal(new DateTime(2000, 1, 1), "nonsense".ToDateTime(new DateTime(2000, 1, 1)));
         Assert.Equal(new DateTime(2024, 2, 1), "01/02/2024".ToDateTime(format: "dd/MM/yyyy"));
-        Assert.Equal(DateTime.MinValue, "2024-02-01".ToDateTime(format: "dd/MM/yyyy"));
-        Assert.Equal(new DateTime(2024, 2, 1), "2024-02-01".ToDateTime(format: "dd/MM/yyyy", isOnlyFormatWhenNotEmpyt: false));
+        Assert.Equal(new DateTime(2024, 2, 1), "2024-02-01".ToDateTime(format: "dd/MM/yyyy"));
+        Assert.Equal(new DateTime(2000, 1, 1), "nonsense".ToDateTime(new DateTime(2000, 1, 1), "dd/MM/yyyy"));
     }
 
     [Fact]
