@@ -8,9 +8,8 @@ namespace SolreTor.PublicCommons.OfficeUnit
     public static class ExcelUtilForEPPlusExcelUtil
     {
         /// <summary>
-        /// maxColumnWidth is not passed on: MaxColumnWidth is always sent as -1. The return is true
-        /// even when Save fails, because the Save extension logs and returns false and that result
-        /// is dropped.
+        /// maxColumnWidth is not passed on: MaxColumnWidth is always sent as -1. The return is the
+        /// Save extension's result, which logs a failure and gives false.
         /// </summary>
         public static bool write2File(string filePath, DataTable sourceTable, bool isFreezeFirstRow=false,bool isFilterFirstRow=false,double maxColumnWidth=-1,SheetRowStyle[] rowStyles=null)
         {
@@ -23,8 +22,7 @@ namespace SolreTor.PublicCommons.OfficeUnit
             RowStyles =rowStyles,
             SrcColumnInfos =null
             },"",false);
-            workbook.Save(filePath);
-            return true;
+            return ExcelUtil.Save(workbook, filePath);
         }
 
         public static bool write2File(string filePath,DataTable sourceTable, ExportByTableConfig config)
@@ -33,9 +31,7 @@ namespace SolreTor.PublicCommons.OfficeUnit
             // A null config makes ExportByTable use its own defaults: caption row on, no freeze or
             // filter.
             workbook.ExportByTable(sourceTable.TableName,sourceTable,config,"",false);
-            workbook.Save(filePath);
-
-            return true;
+            return ExcelUtil.Save(workbook, filePath);
         }
         public static bool write2File(string filePath, DataSet dataSet, bool isFreezeFirstRow=false, bool isFilterFirstRow=false, double maxColumnWidth=-1,bool isEmptyCaption=false,Dictionary<string,ExportByTableConfig> customConfig=null)
         {
@@ -63,8 +59,7 @@ namespace SolreTor.PublicCommons.OfficeUnit
                     }
                 }
             }
-            workbook.Save(filePath);
-            return true;
+            return ExcelUtil.Save(workbook, filePath);
         }
     }
 }

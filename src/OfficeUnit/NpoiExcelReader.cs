@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.SS.Util;
@@ -17,12 +18,14 @@ namespace SolreTor.PublicCommons.OfficeUnit
 
         public NpoiExcelReader(string fileName)
         {
-            var fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
-            // ".xlsx" is tested before ".xls" because ".xls" is also a substring of ".xlsx". With
-            // "> 0", a name that starts with the extension (position 0) matches neither branch.
-            if (fileName.IndexOf(".xlsx", StringComparison.Ordinal) > 0)
+            // The workbook is read whole, so the file is closed when the constructor ends.
+            using var fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
+            // ".xlsx" is tested before ".xls" because ".xls" is also a substring of ".xlsx". The
+            // case of the extension is ignored. With "> 0", a name that starts with the extension
+            // (position 0) matches neither branch.
+            if (fileName.IndexOf(".xlsx", StringComparison.OrdinalIgnoreCase) > 0)
                 workbook = new XSSFWorkbook(fileStream);
-            else if (fileName.IndexOf(".xls", StringComparison.Ordinal) > 0)
+            else if (fileName.IndexOf(".xls", StringComparison.OrdinalIgnoreCase) > 0)
                 workbook = new HSSFWorkbook(fileStream);
 
             // The sheet names are cached once here, in workbook order, so Sheets and SheetCount
@@ -116,10 +119,6 @@ namespace SolreTor.PublicCommons.OfficeUnit
             // cells A..E give LastCellNum 5, so endColumnIndex becomes 4.
             if (endColumnIndex > 0) endColumnIndex--;
 
-            // Cells holds only the physically present cells, so this count limits the non-merged
-            // caption lookup.
-            var tmpCellCount = captionRow?.Cells?.Count ?? 0;
-
             // With no caption row given, data starts at row 0 and every column gets a generated
             // caption. Otherwise data starts right after the last caption row.
             if (startDataRowIndex < 0) startDataRowIndex = startCaptionRowIndex < 0 ? 0 : endCaptionRow + 1;
@@ -138,7 +137,9 @@ namespace SolreTor.PublicCommons.OfficeUnit
                 foreach (var cellRange in captionCellRanges)
                 {
                     var cells = sheet.GetCellRangeValueArray(cellRange.FromRow, cellRange.ToRow, cellRange.FromCol, cellRange.ToCol);
-                    captions.AddRange(cells);
+                    // One caption merged over several columns is given to each of them, so there
+                    // is a caption for every data column.
+                    captions.AddRange(cells.Length == 1 ? Enumerable.Repeat(cells[0], cellRange.ToCol - cellRange.FromCol + 1) : cells);
 
                 }
                 var captionCount = captions.Count;
@@ -167,9 +168,8 @@ namespace SolreTor.PublicCommons.OfficeUnit
             {
                 for (var columnIndex = startColumnIndex; columnIndex <= endColumnIndex; columnIndex++)
                 {
-                    // Cells is indexed by position among present cells, not by sheet column. A row
-                    // with gaps can therefore pair a caption with the wrong column.
-                    var captionCell = columnIndex >= tmpCellCount ? null : captionRow?.Cells?[columnIndex];
+                    // The caption is read by sheet column, so a gap in the caption row stays a gap.
+                    var captionCell = captionRow?.GetCell(columnIndex);
 
                     // Here the generated name follows the sheet column: column index 0 gives
                     // "[列COL1]".

@@ -76,20 +76,21 @@ namespace SolreTor.PublicCommons.OfficeUnit
 
             if (IsFullMergeCell(sheet, startRow, endRow, startCol, endCol, out var fullMergedRange))
             {
-                var fullMergecellValue = sheet.GetRow(startRow).GetCell(startCol).ToString();
+                var fullMergecellValue = sheet.GetRow(startRow)?.GetCell(startCol)?.ToString() ?? string.Empty;
                 return new string[] { fullMergecellValue };
             }
 
             if (!IsHasFullMergeCell(sheet, startRow, endRow, startCol, endCol, out var mergedRanges))
             {
                 // With no merge inside, all cells are concatenated row by row, left to right. For
-                // example, "Year" above "Total" gives "YearTotal".
+                // example, "Year" above "Total" gives "YearTotal". Missing rows and cells add
+                // nothing.
                 var result = new System.Text.StringBuilder();
                 for (var i = startRow; i <= endRow; i++)
                 {
                     for (var j = startCol; j <= endCol; j++)
                     {
-                        result.Append(sheet.GetRow(i).GetCell(j)?.ToString() ?? string.Empty);
+                        result.Append(sheet.GetRow(i)?.GetCell(j)?.ToString() ?? string.Empty);
                     }
                 }
                 var resultText = result.ToString();
@@ -114,10 +115,12 @@ namespace SolreTor.PublicCommons.OfficeUnit
                 // Whether the top-left cell is merged decides the order. If it is merged, the
                 // region sits above and its value is the prefix. Otherwise the region sits lower
                 // and its value becomes the postfix after the cells above it. For example, "Date"
-                // merged over "Start" and "End" gives "DateStart" and "DateEnd".
-                if (!cell.IsMergedCell)
+                // merged over "Start" and "End" gives "DateStart" and "DateEnd". A missing top-left
+                // cell is merged when the region starts on the first row. Missing cells read as
+                // empty text.
+                if (!(cell?.IsMergedCell ?? mergedRange.FirstRow == startRow))
                 {
-                    postfix = sheet.GetRow(mergedRange.FirstRow).GetCell(mergedRange.FirstColumn).ToString();
+                    postfix = sheet.GetRow(mergedRange.FirstRow)?.GetCell(mergedRange.FirstColumn)?.ToString() ?? string.Empty;
                     prefix = "";
                     setPreIsCurrentCell = false;
                 }
@@ -131,14 +134,14 @@ namespace SolreTor.PublicCommons.OfficeUnit
                     {
                         for (var j = mergedRange.LastRow + 1; j <= endRow; j++)
                         {
-                            stringBuilder.Append(sheet.GetRow(j).GetCell(i).ToString());
+                            stringBuilder.Append(sheet.GetRow(j)?.GetCell(i)?.ToString() ?? string.Empty);
                         }
                     }
                     else
                     {
                         for (var j = startRow; j < mergedRange.FirstRow; j++)
                         {
-                            stringBuilder.Append(sheet.GetRow(j).GetCell(i).ToString());
+                            stringBuilder.Append(sheet.GetRow(j)?.GetCell(i)?.ToString() ?? string.Empty);
                         }
                     }
 
@@ -152,13 +155,13 @@ namespace SolreTor.PublicCommons.OfficeUnit
             {
                 var result = new List<string>();
                 var cell = sheet.GetRow(startRow).GetCell(startCol);
-                string prefix = cell.ToString();
+                string prefix = cell?.ToString() ?? string.Empty;
                 string postfix = "";
 
                 var setPreIsCurrentCell = true;
-                if (!cell.IsMergedCell)
+                if (!(cell?.IsMergedCell ?? mergedRange.FirstColumn == startCol))
                 {
-                    postfix = sheet.GetRow(mergedRange.FirstRow).GetCell(mergedRange.FirstColumn).ToString();
+                    postfix = sheet.GetRow(mergedRange.FirstRow)?.GetCell(mergedRange.FirstColumn)?.ToString() ?? string.Empty;
                     prefix = "";
                     setPreIsCurrentCell = false;
                 }
@@ -171,14 +174,14 @@ namespace SolreTor.PublicCommons.OfficeUnit
                     {
                         for (var j = mergedRange.LastColumn + 1; j <= endCol; j++)
                         {
-                            stringBuilder.Append(sheet.GetRow(i).GetCell(j).ToString());
+                            stringBuilder.Append(sheet.GetRow(i)?.GetCell(j)?.ToString() ?? string.Empty);
                         }
                     }
                     else
                     {
                         for (var j = startCol; j < mergedRange.FirstColumn; j++)
                         {
-                            stringBuilder.Append(sheet.GetRow(i).GetCell(j).ToString());
+                            stringBuilder.Append(sheet.GetRow(i)?.GetCell(j)?.ToString() ?? string.Empty);
                         }
                     }
 

@@ -17,9 +17,10 @@ public class ExcelReaderTests
         var sheet = workbook.CreateSheet("S");
         for (int r = 0; r < rows.Length; r++)
         {
+            if (rows[r] == null) continue;
             var row = sheet.CreateRow(r);
             for (int c = 0; c < rows[r].Length; c++)
-                row.CreateCell(c).SetCellValue(rows[r][c]);
+                if (rows[r][c] != null) row.CreateCell(c).SetCellValue(rows[r][c]);
         }
         var path = Path.Combine(TestFiles.NewDir(), name);
         if (sheet.NumMergedRegions == 0 && name.EndsWith(".xlsx"))
@@ -56,12 +57,15 @@ public class ExcelReaderTests
 
         var unfilled = reader.GetDataTable("S", out _, 0, 1, isMergeRangeAutoFill: false);
         Assert.Equal("", unfilled.Rows[2][0]);
+        var oneRowBand = reader.GetDataTable("S", out _, 0, 0);
+        Assert.Equal(new[] { "Info", "Info", "Score" }, oneRowBand.Columns.Cast<DataColumn>().Select(c => c.Caption));
+        Assert.Equal(new[] { "Name", "Age", "Score" }, Rows(oneRowBand)[0]);
     }
 
     [Fact]
     public void Xls_WithoutCaptionRow_GetsGeneratedNames()
     {
-        var path = Write(new HSSFWorkbook(), "plain.xls",
+        var path = Write(new HSSFWorkbook(), "plain.XLS",
             new[] { "a", "b" },
             new[] { "c", "d" });
 
@@ -70,6 +74,22 @@ public class ExcelReaderTests
         Assert.Equal(new[] { "[列COL1]", "[列COL2]" }, table.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
         Assert.Equal(new[] { new[] { "a", "b" }, new[] { "c", "d" } }, Rows(table));
         Assert.Equal(2, caption2Colname.Count);
+    }
+
+    [Fact]
+    public void Captions_WithMissingCellsAndRows()
+    {
+        var gaps = new NpoiExcelReader(Write(new HSSFWorkbook(), "gaps.xls", new[] { "Name", null, "Score" }, null, new[] { "Ann", "x", "90" }));
+        var merged = Write(new XSSFWorkbook(), "gaps.xlsx", new[] { null, "", "Score" }, new[] { "Name", null, "" }, new[] { "Ann", "30", "90" });
+
+        var captions = new[]
+        {
+            gaps.GetDataTable(null, out _, 0, 1),
+            gaps.GetDataTable(null, out _, 0, isMergeRangeCaption: false),
+            new NpoiExcelReader(merged).GetDataTable(null, out _, 0, 1),
+        }.Select(t => t.Columns.Cast<DataColumn>().Select(c => c.Caption));
+
+        Assert.All(captions, c => Assert.Equal(new[] { "Name", "[列COL2]", "Score" }, c));
     }
 
     [Fact]

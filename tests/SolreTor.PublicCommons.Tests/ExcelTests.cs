@@ -157,6 +157,9 @@ public class ExcelTests
         other.TableName = "Other";
         set.Tables.Add(other);
         Assert.True(ExcelUtilForEPPlusExcelUtil.write2File(Path.Combine(dir, "c.xlsx"), set));
+        Assert.False(ExcelUtilForEPPlusExcelUtil.write2File(Path.Combine(dir, "missing", "a.xlsx"), Numbers()));
+        Assert.False(ExcelUtilForEPPlusExcelUtil.write2File(Path.Combine(dir, "missing", "b.xlsx"), Numbers(), new ExportByTableConfig()));
+        Assert.False(ExcelUtilForEPPlusExcelUtil.write2File(Path.Combine(dir, "missing", "c.xlsx"), set));
 
         Assert.Equal(1, Reopen(Path.Combine(dir, "a.xlsx"), "Numbers").SheetView.SplitRow);
         Assert.NotNull(Reopen(Path.Combine(dir, "b.xlsx"), "Numbers").AutoFilter.Range);
@@ -179,12 +182,14 @@ public class ExcelTests
         workbook.RenameSheet("two", "data");
         Assert.True(workbook.RemoveSheet("one"));
         Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => workbook.RemoveSheet("one"));
-        Assert.Equal(new[] { "data", "three" }, workbook.SheetNames.OrderBy(n => n));
+        workbook.AddSheet("four");
+        Assert.Equal(new[] { "data", "three", "four" }, workbook.SheetNames);
+        Assert.Equal("four", workbook.IndexSheet(2).SheetName);
         Assert.Throws<ArgumentException>(() => workbook.Save(Path.ChangeExtension(path, ".xls")));
         Assert.True(workbook.Save(path));
 
         var reopened = new ClosedXmlWorkbookDto().CreateFrom(path);
-        Assert.Equal(new[] { "data", "three" }, reopened.SheetNames);
+        Assert.Equal(new[] { "data", "three", "four" }, reopened.SheetNames);
         Assert.Equal("n2", ((IXLWorksheet)reopened.IndexSheet("data").InnerSheet).Cell(3, 2).GetString());
     }
 
@@ -240,6 +245,19 @@ public class ExcelTests
         Assert.Single(xl.Pictures);
         Assert.Equal(XLSparklineType.Column, xl.SparklineGroups.First().Type);
         Assert.Equal(1, xl.Row(3).OutlineLevel);
+    }
+
+    [Fact]
+    public void HtmlFontTags_BecomeColouredRichText()
+    {
+        var sheet = new ClosedXmlWorkbookDto().AddSheet("R");
+        sheet.InsertData(0, 0, new[] { "<font color=\"#f00\">ab</font>-<font color=\"#0f0\">cd</font>-<font color=\"#00f\">ef</font>" }, true);
+
+        sheet.SetCellStyle(0, 0, new StyleModel { UseHtmlFormart2RichText = true });
+
+        var cell = ((IXLWorksheet)sheet.InnerSheet).Cell(1, 1);
+        Assert.Equal("ab-cd-ef", cell.GetString());
+        Assert.Equal(XLColor.FromArgb(0, 0, 255), cell.GetRichText().Last(r => r.Text == "ef").FontColor);
     }
 
     [Fact]

@@ -112,8 +112,8 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
         /// <returns></returns>
         public ISheetDto IndexSheet(int sheetIndex)
         {
-            // Position follows the key order of the cache; an index outside 0..Count-1 throws
-            // IndexOutOfRangeException from the array.
+            // Position follows the key order of the cache, which follows the workbook's sheet order;
+            // an index outside 0..Count-1 throws IndexOutOfRangeException from the array.
             return _cahce[_cahce.Keys.ToArray()[sheetIndex]];
         }
 
@@ -125,10 +125,11 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
         public bool RemoveSheet(string sheetName)
         {
             if (!_cahce.ContainsKey(sheetName)) throw new KeyNotFoundException($"{sheetName} 不存在");
-            // The cache entry is removed before the backing workbook is asked to delete, so a
-            // failed delete still leaves the name gone from the cache.
-            _cahce.Remove(sheetName);
-            return RemoveTWorkbook(sheetName);
+            // The cache entry is dropped only after the backing workbook deleted the sheet, and the
+            // cache is rebuilt so that its key order keeps following the workbook's sheet order.
+            if (!RemoveTWorkbook(sheetName)) return false;
+            _cahce = _cahce.Where(t => t.Key != sheetName).ToDictionary(t => t.Key, t => t.Value);
+            return true;
         }
 
         /// <summary>
@@ -143,8 +144,9 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
             // The key was just read from the cache, so this check only fails if the key is removed
             // in between.
             if (!_cahce.ContainsKey(key)) return false;
-            _cahce.Remove(key);
-            return RemoveTWorkbook(key);
+            if (!RemoveTWorkbook(key)) return false;
+            _cahce = _cahce.Where(t => t.Key != key).ToDictionary(t => t.Key, t => t.Value);
+            return true;
         }
 
         /// <summary>
@@ -159,17 +161,16 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
             if (!_cahce.ContainsKey(sheetName)) throw new KeyNotFoundException($"未找到{sheetName}名称对应的 Sheet 表");
             if (newSheetName.IsNullOrEmpty()) throw new InvalidKeyException($"sheetName 不能为空或者空串");
             if (_cahce.ContainsKey(newSheetName)) throw new InvalidKeyException($"`{newSheetName}`已经出现同名 sheet 表，请修改名称");
-            // The entry is taken out before the rename so the dictionary key never disagrees with
-            // the sheet's own name.
             var ret = _cahce[sheetName];
-            _cahce.Remove(sheetName);
             ret.SetSheetName(newSheetName);
             // Confirms that the concrete sheet really applied the name; if it did not, the old
-            // entry is not restored and the sheet drops out of the cache.
+            // entry stays in the cache.
             if (ret.SheetName !=  newSheetName)
             {
                 throw new Exception($"从{sheetName}变更为{newSheetName}失败！表格当前名称{ret.SheetName}");
             }
+            // The freed slot is taken again by the new key, so the sheet keeps its position.
+            _cahce.Remove(sheetName);
             _cahce.Add(ret.SheetName, ret);
         }
 

@@ -203,9 +203,9 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
                     var matchs = Regex.Matches(cellValue, patten);
 
                     // Match indices refer to the string as it was before any replacement. This
-                    // holds how much the previous replacement changed the string's length, so the
-                    // next index can be shifted by that amount. Example: replacing <font
-                    // color="#f00">ab</font> (28 characters) with "ab" (2 characters) gives -26.
+                    // holds how much the earlier replacements together changed the string's
+                    // length, so the next index can be shifted by that amount. Example: replacing
+                    // <font color="#f00">ab</font> (28 characters) with "ab" (2 characters) adds -26.
                     int sumLengthDiffPre = 0;
                     foreach (System.Text.RegularExpressions.Match m in matchs)
                     {
@@ -225,9 +225,9 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
                             cell.CreateRichText().Substring(c.Index + sumLengthDiffPre, htmlText.Length)
                                 .SetFontColor(XLColor.FromColor(ColorUtil.Convert2Color(colorCode, "#FFFF00")));
 
-                            // Uses the lengths before and after this single replacement. A null
-                            // value counts as length 0.
-                            sumLengthDiffPre = (newValue?.Length ?? 0) - (cellValue?.Length ?? 0);
+                            // Adds the change of this replacement to the earlier ones. A null value
+                            // counts as length 0.
+                            sumLengthDiffPre += (newValue?.Length ?? 0) - (cellValue?.Length ?? 0);
                             cellValue = newValue;
                         }
                     }
@@ -685,7 +685,7 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
         {
             // The image content is decoded with ImageSharp and then encoded again in the chosen
             // format before it is added.
-            var image = SixLabors.ImageSharp.Image.Load(ToStream(imgInfo.ImageContent, pictTypeDto));
+            using var image = SixLabors.ImageSharp.Image.Load(ToStream(imgInfo.ImageContent, pictTypeDto));
             var imageName = imgInfo.ImageName;
             int rowIndex = imgInfo.FormRow;
             int columnIndex = imgInfo.FormColumn;
@@ -836,8 +836,8 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
             var range = GetRange(0, -1);
             range.SetAutoFilter();
 
-            //将列宽增加3位
-            var colCount = _sheet.ColumnCount();
+            //将列宽增加3位, 只加到过滤器所在的列
+            var colCount = range.ColumnCount();
             for (int i = 1; i <= colCount; i++)
             {
                 var columnWidth = _sheet.Column(i);
