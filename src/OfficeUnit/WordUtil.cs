@@ -132,42 +132,41 @@ public static partial class WordUtil
         //开始首页的页眉
         XWPFHeader headerFirst = headerFooterPolicy.CreateHeader(XWPFHeaderFooterPolicy.FIRST);
         XWPFParagraph firstParagraphHeader = headerFirst.CreateParagraph();
-        // This run stays empty; all the content is added through GetCTP().AddNewR() after it.
+        // This run stays empty; all the content is added in runs after it.
         XWPFRun FirstRunHeader = firstParagraphHeader.CreateRun();
-        // Text is written as instrText runs outside any field, so Word may not display it as
-        // ordinary text; only the runs between a begin and an end fldChar form the PAGE and
-        // NUMPAGES fields.
-        firstParagraphHeader.GetCTP().AddNewR().AddNewInstrText().Value = headerStr;
-        firstParagraphHeader.GetCTP().AddNewR().AddNewInstrText().Value = "     - ";
+        // The caption and separators are text runs; only the runs between a begin and an end
+        // fldChar form the PAGE and NUMPAGES fields.
+        firstParagraphHeader.CreateRun().SetText(headerStr);
+        firstParagraphHeader.CreateRun().SetText("     - ");
         // Each field is a begin, instruction, separate, end run sequence; removing or reordering
         // any of them breaks that field.
         firstParagraphHeader.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.begin;
         firstParagraphHeader.GetCTP().AddNewR().AddNewInstrText().Value = " PAGE ";
         firstParagraphHeader.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.separate;
         firstParagraphHeader.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.end;
-        firstParagraphHeader.GetCTP().AddNewR().AddNewInstrText().Value = " / ";
+        firstParagraphHeader.CreateRun().SetText(" / ");
         firstParagraphHeader.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.begin;
         firstParagraphHeader.GetCTP().AddNewR().AddNewInstrText().Value = " NUMPAGES  \\* Arabic  \\* MERGEFORMAT ";
         firstParagraphHeader.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.separate;
         firstParagraphHeader.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.end;
-        firstParagraphHeader.GetCTP().AddNewR().AddNewInstrText().Value = " - ";
+        firstParagraphHeader.CreateRun().SetText(" - ");
        
         //创建奇数页眉
         XWPFHeader headerDefault = headerFooterPolicy.CreateHeader(XWPFHeaderFooterPolicy.DEFAULT);
         XWPFParagraph paragraphHeader = headerDefault.CreateParagraph();
         XWPFRun runHeader = paragraphHeader.CreateRun();
-        paragraphHeader.GetCTP().AddNewR().AddNewInstrText().Value = headerStr;
-        paragraphHeader.GetCTP().AddNewR().AddNewInstrText().Value = "     - ";
+        paragraphHeader.CreateRun().SetText(headerStr);
+        paragraphHeader.CreateRun().SetText("     - ");
         paragraphHeader.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.begin;
         paragraphHeader.GetCTP().AddNewR().AddNewInstrText().Value = " PAGE ";
         paragraphHeader.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.separate;
         paragraphHeader.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.end;
-        paragraphHeader.GetCTP().AddNewR().AddNewInstrText().Value = " / ";
+        paragraphHeader.CreateRun().SetText(" / ");
         paragraphHeader.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.begin;
         paragraphHeader.GetCTP().AddNewR().AddNewInstrText().Value = " NUMPAGES  \\* Arabic  \\* MERGEFORMAT ";
         paragraphHeader.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.separate;
         paragraphHeader.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.end;
-        paragraphHeader.GetCTP().AddNewR().AddNewInstrText().Value = " - ";
+        paragraphHeader.CreateRun().SetText(" - ");
         
         //开始首页的页脚
         XWPFFooter footerFirst = headerFooterPolicy.CreateFooter(XWPFHeaderFooterPolicy.FIRST);
@@ -176,34 +175,34 @@ public static partial class WordUtil
         // The footer reads "第 N 页 共 M 页" (page N of M), right-aligned; the first-page footer and
         // the default footer are built identically.
         firstParagraphFooter.Alignment = ParagraphAlignment.RIGHT;
-        firstParagraphFooter.GetCTP().AddNewR().AddNewInstrText().Value = " 第 ";
+        firstParagraphFooter.CreateRun().SetText(" 第 ");
         firstParagraphFooter.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.begin;
         firstParagraphFooter.GetCTP().AddNewR().AddNewInstrText().Value = " PAGE   \\* Arabic  \\* MERGEFORMAT ";
         firstParagraphFooter.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.separate;
         firstParagraphFooter.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.end;
-        firstParagraphFooter.GetCTP().AddNewR().AddNewInstrText().Value = " 页 共 ";
+        firstParagraphFooter.CreateRun().SetText(" 页 共 ");
         firstParagraphFooter.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.begin;
         firstParagraphFooter.GetCTP().AddNewR().AddNewInstrText().Value = " NUMPAGES  \\* Arabic  \\* MERGEFORMAT ";
         firstParagraphFooter.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.separate;
         firstParagraphFooter.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.end;
-        firstParagraphFooter.GetCTP().AddNewR().AddNewInstrText().Value = " 页";
+        firstParagraphFooter.CreateRun().SetText(" 页");
 
         //创建奇数页脚
         XWPFFooter footerDefault = headerFooterPolicy.CreateFooter(XWPFHeaderFooterPolicy.DEFAULT);
         XWPFParagraph paragraphFooter = footerDefault.CreateParagraph();
         XWPFRun runFooter = paragraphFooter.CreateRun() ;
         paragraphFooter.Alignment = ParagraphAlignment.RIGHT;
-        paragraphFooter.GetCTP().AddNewR().AddNewInstrText().Value = " 第 ";
+        paragraphFooter.CreateRun().SetText(" 第 ");
         paragraphFooter.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.begin;
         paragraphFooter.GetCTP().AddNewR().AddNewInstrText().Value = " PAGE   \\* Arabic  \\* MERGEFORMAT ";
         paragraphFooter.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.separate;
         paragraphFooter.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.end;
-        paragraphFooter.GetCTP().AddNewR().AddNewInstrText().Value = " 页 共 ";
+        paragraphFooter.CreateRun().SetText(" 页 共 ");
         paragraphFooter.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.begin;
         paragraphFooter.GetCTP().AddNewR().AddNewInstrText().Value = " NUMPAGES  \\* Arabic  \\* MERGEFORMAT ";
         paragraphFooter.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.separate;
         paragraphFooter.GetCTP().AddNewR().AddNewFldChar().fldCharType = ST_FldCharType.end;
-        paragraphFooter.GetCTP().AddNewR().AddNewInstrText().Value = " 页";
+        paragraphFooter.CreateRun().SetText(" 页");
     }
 
     /// <summary>
@@ -543,8 +542,9 @@ public static partial class WordUtil
     /// <param name="imagePostion">内嵌式or浮动式</param>
     public static bool InsertImage(this XWPFDocument server, string imagePath, System.Drawing.Imaging.ImageFormat format, ImagePostionEnum imagePostion = ImagePostionEnum.Inline,double precentage= 1)
     {
-        // Image.FromFile keeps the file locked, and the image is never disposed here.
-        return InsertImage(server, System.Drawing.Image.FromFile(imagePath), format,imagePostion,precentage);
+        // The picture's bytes are copied into the document, so the image is released afterwards.
+        using (var image = System.Drawing.Image.FromFile(imagePath))
+            return InsertImage(server, image, format,imagePostion,precentage);
     }
 
     public static bool InsertImage(this XWPFDocument server, System.Drawing.Image image, System.Drawing.Imaging.ImageFormat format, ImagePostionEnum imagePostion = ImagePostionEnum.Inline, double precentage = 1)
@@ -685,7 +685,8 @@ public static partial class WordUtil
         // MeasureString returns points for the width of one "字"; multiplying by the character
         // count and by 20 gives twips, for example a 10 pt glyph × 2 × 20 = 400. The font size is
         // scaled by 0.75 before measuring.
-        return (int)_g.MeasureString("字", new Font(fontname, fontsize * 0.75f, fontstyle)).Width * fontnum * 20;
+        using (var font = new Font(fontname, fontsize * 0.75f, fontstyle))
+            return (int)_g.MeasureString("字", font).Width * fontnum * 20;
     }
 
     private static void SetXwpfRunByStyle(this XWPFRun run,StyleModel style) {
@@ -802,9 +803,8 @@ public static partial class WordUtil
 
         //段落字体
         CT_HpsMeasure size = new CT_HpsMeasure();
-        // sz is measured in half-points, so the point sizes from HeadingStylePair come out at half
-        // their value in the style.
-        size.val = (ulong)pointSize;
+        // sz is measured in half-points, so the point size is doubled.
+        size.val = (ulong)(pointSize * 2);
         CT_HpsMeasure sizeCs = new CT_HpsMeasure();
         // The complex-script size is always 24 half-points (12 pt), whatever pointSize is.
         sizeCs.val = (ulong)24;

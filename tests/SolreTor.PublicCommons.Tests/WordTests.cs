@@ -43,7 +43,7 @@ public class WordTests
         document.InsertHeading("第一章", HeadingEnum.一级标题);
         document.InsertText("正文内容");
         document.InsertTextOnNewLine("新的一段");
-        document.InsertTable(table);
+        document.InsertTable(table, name2col: new System.Collections.Generic.Dictionary<string, int?> { ["Name"] = 1000 });
         document.InsertTransTable(table);
         document.PageCreate();
         Assert.True(document.InsertImage(Picture(), ImageFormat.Png));
@@ -60,8 +60,10 @@ public class WordTests
         Assert.Contains("正文内容", texts);
         Assert.Contains("新的一段", texts);
         Assert.Equal(2, reopened.HeaderList.Count);
-        Assert.Contains("页眉", PartXml(path, "word/header1.xml"));
+        Assert.Contains("页眉</w:t>", PartXml(path, "word/header1.xml"));
         Assert.Equal(2, reopened.Tables.Count);
+        Assert.Equal(4990, reopened.Tables[0].Width);
+        Assert.True(reopened.Tables[0].Rows[0].GetCell(1).Paragraphs[0].Runs[0].IsBold);
         Assert.Contains("pen", reopened.Tables[0].Rows[1].GetTableCells().Select(c => c.GetText()));
         var picture = Assert.Single(reopened.AllPictures);
         Assert.Equal(PictureType.PNG, (PictureType)picture.GetPictureType());
