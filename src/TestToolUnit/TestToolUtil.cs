@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using SolreTor.PublicCommons.Extensions;
 using SolreTor.PublicCommons.LogUnit;
 
@@ -86,10 +87,12 @@ namespace SolreTor.PublicCommons.TestToolUnit
             // Info is appended, not replaced, so repeated stops grow it: "a" then "b" gives
             // "a::b".
             watchDto.Info = watchDto.Info.IfNotEmpty()?watchDto.Info +"::"+info:info;
-            // Level 2 prefixes the text with the ">" pattern from ToDuplicateFormat and a space,
-            // for nesting in the log.
+            // Level 2 prefixes the shown text with the ">" pattern from ToDuplicateFormat and a
+            // space, for nesting in the log; Info keeps no prefix for later stops.
+            var infoNoLevel = watchDto.Info;
             if (level > 0) watchDto.Info = StringFormartExtensions.ToDuplicateFormat(">", level) + " " + watchDto.Info;
             watchDto.ShowCodeRunTime();
+            watchDto.Info = infoNoLevel;
             // Without remove the timer stays in the pool and a later StartCodeRunTime with
             // isNewStart=false resumes it.
             if (remove)
@@ -134,8 +137,10 @@ namespace SolreTor.PublicCommons.TestToolUnit
             // on a stopped one.
             if (watchDto.IsRunning) watchDto.Stop();
             watchDto.Info = watchDto.Info.IfNotEmpty() ? watchDto.Info + "::" + info : info;
+            var infoNoLevel = watchDto.Info;
             if (level > 0) watchDto.Info = StringFormartExtensions.ToDuplicateFormat(">", level) + " " + watchDto.Info;
             watchDto.ShowCodeRunTime();
+            watchDto.Info = infoNoLevel;
             if (remove)
             {
                 timePools.Remove(key);
@@ -148,6 +153,7 @@ namespace SolreTor.PublicCommons.TestToolUnit
         /// </summary>
         /// <param name="info">信息内容</param>
         /// <param name="isWrite">是否启用日志记录</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public static StopwatchDto StartCodeRunTimeDefault(string info = "", bool isWrite = true)
         {
             (string key,string info2) = ClacRunTimeAttribute(info);
@@ -159,6 +165,7 @@ namespace SolreTor.PublicCommons.TestToolUnit
         /// </summary>
         /// <param name="info">标记的信息</param>
         /// <param name="level">排序等级</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public static StopwatchDto? StopAndShowCodeRunTimeDefault(string info, int level = 0, bool remove = false)
         {
             (string key, string info2) = ClacRunTimeAttribute("");
@@ -171,6 +178,7 @@ namespace SolreTor.PublicCommons.TestToolUnit
         /// 按指定的 key 获取计时器（使用默认的 特性形式自动获取此函数名称并和特性绑定好的 KEY 作为 参数，若未绑定 KEY 则使用函数名称作为 KEY）
         /// </summary>
         /// <returns>计数器对象</returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public static StopwatchDto? GetStopwatchDtoDefault()
         {
             (string key, string info) = ClacRunTimeAttribute("");
@@ -183,11 +191,12 @@ namespace SolreTor.PublicCommons.TestToolUnit
         /// <param name="info">附带的信息</param>
         /// <returns>特性绑定的 key 和给定的 info</returns>
         /// <exception cref="ArgumentException">无法由 StackFrame 取得堆栈信息抛出异常</exception>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         private static (string key,string info) ClacRunTimeAttribute(string info)
         {
             // Frame 0 is this method and frame 1 the public *Default wrapper, so frame 2 is the
-            // user method whose attribute is read. Calling this from anywhere but those wrappers,
-            // or inlining by the JIT, shifts the frame.
+            // user method whose attribute is read. Both are kept from inlining, so the JIT does not
+            // shift the frame; calling this from anywhere but those wrappers does.
             var trace = new StackTrace();
             var frames = trace.GetFrames();
             if (frames == null || frames.Length < 3)

@@ -24,7 +24,7 @@ public class TimerTests
         Assert.Same(started, stopped);
         Assert.False(stopped.IsRunning);
         Assert.True(stopped.ElapsedMilliseconds >= 15);
-        Assert.Equal(">> first::second", stopped.Info);
+        Assert.Equal("first::second", stopped.Info);
         Assert.Contains($"{key}::>> first::second:", TimerLog());
 
         var resumed = key.StartCodeRunTime("again", isWrite: false, isNewStart: false);
