@@ -32,9 +32,15 @@ public class CmdRunner
             p.StartInfo = info;
             if (p.Start())
             {
-                     // Only stdout is read; stderr is not redirected, and there is no wait or
-                     // timeout, so a command that never ends blocks here.
-                     str = p.StandardOutput.ReadToEnd();
+                     // Only stdout is read; stderr is not redirected. With outtime above 0 a command
+                     // still running after outtime milliseconds is ended and "" is returned.
+                     var output = p.StandardOutput.ReadToEndAsync();
+                     if (outtime > 0 && !output.Wait(outtime))
+                     {
+                         if (!p.HasExited) p.Kill();
+                         return str;
+                     }
+                     str = output.Result;
                      p.StandardOutput.Close();
                      p.Close();
                      p.Dispose();

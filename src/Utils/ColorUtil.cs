@@ -6,7 +6,7 @@ namespace SolreTor.PublicCommons.Utils;
 public static class ColorUtil
 {
     /// <summary>
-    /// The default colour is used only when szPen is blank or has no word characters.
+    /// The default colour is used when szPen is blank or names no known colour.
     /// </summary>
     public static Pen  Convert2Pen(string szPen, float width = 1 ,string defaultColor= "#000000" ) => new Pen(Convert2Color(szPen, defaultColor)){Width=width};
     
@@ -62,9 +62,8 @@ public static class ColorUtil
             }
         }
 
-        // Any text with a word character gets here; an unknown name gives an empty colour from
-        // FromName rather than the default.
-        if( Regex.IsMatch(szColor, @"\w+"))//红 Red  颜色
+        // Any text with a word character gets here; an unknown name falls through to the default.
+        if( Regex.IsMatch(szColor, @"\w+") && Color.FromName(szColor).IsKnownColor)//红 Red  颜色
         {  
             return  Color.FromName(szColor); 
         }

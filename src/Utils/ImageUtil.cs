@@ -21,9 +21,9 @@ namespace SolreTor.PublicCommons.Utils
             FileStream fs = null;
             try
             {
-                // Any open failure, such as a missing file or a lock, yields null instead of an
-                // exception.
-                fs = new FileStream(imagePath, FileMode.Open);
+                // The file is opened for reading only. Any open failure, such as a missing file or a
+                // lock, yields null instead of an exception.
+                fs = new FileStream(imagePath, FileMode.Open, FileAccess.Read);
             }
             catch (Exception ex) 
             { 
@@ -111,7 +111,7 @@ namespace SolreTor.PublicCommons.Utils
             string file = fileName;
             // BytesToImage returns null for bytes that are not an image, and the next line then
             // throws.
-            Image image = BytesToImage(buffer);
+            using Image image = BytesToImage(buffer);
             ImageFormat format = image.RawFormat;
             if (format.Equals(ImageFormat.Jpeg))
             {
@@ -131,7 +131,7 @@ namespace SolreTor.PublicCommons.Utils
             }
             else if (format.Equals(ImageFormat.Icon))
             {
-                file += ".icon";
+                file += ".ico";
             }
 
             // An unrecognised format leaves the name without any extension; the bytes are written

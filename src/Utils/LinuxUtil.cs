@@ -31,10 +31,12 @@ namespace SolreTor.PublicCommons.Utils
             process.StartInfo.RedirectStandardError = true;
             //读取流编码
             process.StartInfo.StandardErrorEncoding = System.Text.Encoding.UTF8;
-            // Standard error is redirected but never read, so only standard output is returned.
+            // Standard error is read and dropped, so only standard output is returned.
             process.StartInfo.StandardOutputEncoding = System.Text.Encoding.UTF8;
             //启动进程
             process.Start();
+            // 读走错误输出, 以免其缓冲区写满后 bash 阻塞
+            process.BeginErrorReadLine();
             //向进程输入流中写入要执行的命令
             process.StandardInput.WriteLine(cmd);
             //相当于输入一个 回车（用于结束输入命令中的 runbash命令）

@@ -15,6 +15,9 @@ public class UtilsTests
     {
         Assert.Equal("hi\n", new CmdRunner().Execute("echo hi"));
         Assert.Throws<Exception>(() => new CmdRunner().Execute(""));
+        var watch = System.Diagnostics.Stopwatch.StartNew();
+        new CmdRunner().Execute("sleep 5", 300);
+        Assert.True(watch.ElapsedMilliseconds < 3000);
     }
 
     [Fact]
@@ -24,6 +27,7 @@ public class UtilsTests
         Assert.Equal(Color.FromArgb(192, 10, 20).ToArgb(), ColorUtil.Convert2Color("192,10,20").ToArgb());
         Assert.Equal(Color.Red.ToArgb(), ColorUtil.Convert2Color("Red").ToArgb());
         Assert.Equal(Color.Blue.ToArgb(), ColorUtil.Convert2Color(" ", "#0000FF").ToArgb());
+        Assert.Equal(Color.Blue.ToArgb(), ColorUtil.Convert2Color("Bleu", "#0000FF").ToArgb());
         Assert.Equal("#FF0000", Color.FromArgb(128, 255, 0, 0).Convert2ColorStr());
         Assert.Equal("#123456", ColorUtil.Convet2PenStr(ColorUtil.Convert2Pen("#123456", 3)));
         Assert.Equal(3, ColorUtil.Convert2Pen("#00FF00", 3).Width);
@@ -80,6 +84,9 @@ public class UtilsTests
         Assert.Equal(Path.Combine(dir, "pic.png"), file);
         Assert.Equal(png, ImageUtil.GetPictureData(file));
         Assert.Null(ImageUtil.GetPictureData(Path.Combine(dir, "missing.png")));
+        // 正在运行的程序文件只能读, 不能写
+        var running = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
+        Assert.Equal(File.ReadAllBytes(running).Length, ImageUtil.GetPictureData(running).Length);
 
         Assert.Equal(new Size(10, 5), ImageUtil.ResizeImage(image, new Size(10, 10)).Size);
     }
@@ -88,6 +95,9 @@ public class UtilsTests
     public void Linux_RunsBashAndChecksServices()
     {
         Assert.Equal("hi\n", LinuxUtil.RunBash("echo hi"));
+        var noisy = System.Threading.Tasks.Task.Run(() => LinuxUtil.RunBash("head -c 200000 /dev/zero | tr '\\0' x >&2; echo done"));
+        Assert.True(noisy.Wait(20000));
+        Assert.Equal("done\n", noisy.Result);
         Assert.Equal((false, "inactive"), LinuxUtil.CheckLinuxServiceIsActive("no-such-service"));
         Assert.Contains("unrecognized service", LinuxUtil.RunBash("service no-such-service start 2>&1"));
     }
