@@ -164,8 +164,8 @@ public class XmlUnit<T> where T : class, new()
     /// </summary>
     private string _path;
     /// <summary>
-    /// One document serves both Save and Load; Save reloads it from disk before updating existing
-    /// nodes, so changes made to the file elsewhere are picked up.
+    /// One document serves both Save and Load; both reload it from disk before reading or updating
+    /// existing nodes, so changes made to the file elsewhere are picked up.
     /// </summary>
     private XmlDocument _doc = new XmlDocument();
     /// <summary>
@@ -278,6 +278,8 @@ public class XmlUnit<T> where T : class, new()
     {
         // With no file on disk, obj keeps its current values untouched and nothing throws.
         if(!IsHasConfigXml()) return;
+        // The file is read again, so one written after this unit was made is seen.
+        _doc.Load(_path);
         PropertyInfo[] PropertyInfos = CalcProperties(obj?.GetType() ??  typeof(T));
         // The root node is matched by the runtime type name, so a subclass instance does not find
         // a file saved as its base type.
@@ -318,11 +320,11 @@ public class XmlUnit<T> where T : class, new()
         FileInfo fileInfo = new FileInfo(_path);
         if (!fileInfo.Exists)
         {
+            // With CreateXmlIfNotExists off, no file is created.
+            if (!_option.CreateXmlIfNotExists) return;
             // Init fills the document before the file exists, so the file created below is
             // overwritten straight away by the full tree.
             Init(obj);
-            // When CreateXmlIfNotExists is off, no empty file is created first, but the document
-            // is still saved below.
             if( _option.CreateXmlIfNotExists && !IsHasConfigXml())
             using (File.Create(_path))
             {
@@ -368,13 +370,12 @@ public class XmlUnit<T> where T : class, new()
     protected void LoopDeelInit(object? obj, PropertyInfo info, XmlNode rootNode, bool isTopLevel = true)
     {
         if (IsXmlIgnore(info)) return;
-        // A null parent object writes no element at all, so a null nested class is left out of a
-        // new file.
-        if (obj == null) return;
         var name = info?.GetCustomAttribute<CustomXmlNameAttribute>();
         string nodeCaption = name?.XName ?? info!.Name;
         XmlElement element = _doc.CreateElement(nodeCaption);
-        var value = info.GetValue(obj);
+        // As in Save, a null parent object gives the default value, so a null nested class still
+        // gets its member elements in a new file and a later Save finds them.
+        var value = obj == null ? TypeAndPropertyInfoExtensions.CalcDefualtValue(StringConvertExtensions.ToCustomTypeEnum(info!.PropertyType)) : info.GetValue(obj);
         var subType = info.PropertyType;
 
         // CreateElement never returns null, so this test never exits early.

@@ -146,6 +146,34 @@ public class XmlUnitTests
     }
 
     [Fact]
+    public void Save_AfterAFirstSaveWithANullNestedClass()
+    {
+        var path = Path.Combine(TestFiles.NewDir(), "contractor.xml");
+        var unit = new XmlUnit<Contractor>(path);
+        var contractor = Sample();
+        contractor.Location = null;
+        unit.Save(contractor);
+        contractor.Location = new Location { City = "温州", Floor = 3 };
+
+        unit.Save(contractor);
+
+        Assert.Equal("温州", new Contractor().XmlUnitLoad(path).Location.City);
+    }
+
+    [Fact]
+    public void Load_ReadsAFileCreatedAfterTheUnit()
+    {
+        var path = Path.Combine(TestFiles.NewDir(), "contractor.xml");
+        var unit = new XmlUnit<Contractor>(path);
+        Sample().XmlUnitSave(path);
+
+        var loaded = new Contractor();
+        unit.Load(loaded);
+
+        Assert.Equal("星光", loaded.Name);
+    }
+
+    [Fact]
     public void Save_OverAnExistingFile_WritesTheMembersOfListItems()
     {
         var path = Path.Combine(TestFiles.NewDir(), "shop.xml");
