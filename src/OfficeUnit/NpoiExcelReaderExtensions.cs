@@ -108,7 +108,7 @@ namespace SolreTor.PublicCommons.OfficeUnit
             if (IsFullRowRange(mergedRange, startCol, endCol))
             {
                 var result = new List<string>();
-                var cell = sheet.GetRow(startRow).GetCell(startCol);
+                var cell = sheet.GetRow(startRow)?.GetCell(startCol);
                 string prefix = cell?.ToString() ?? string.Empty;
                 string postfix = "";
                 var setPreIsCurrentCell = true;
@@ -154,7 +154,7 @@ namespace SolreTor.PublicCommons.OfficeUnit
             else if (IsFullColumnRange(mergedRange, startRow, endRow))
             {
                 var result = new List<string>();
-                var cell = sheet.GetRow(startRow).GetCell(startCol);
+                var cell = sheet.GetRow(startRow)?.GetCell(startCol);
                 string prefix = cell?.ToString() ?? string.Empty;
                 string postfix = "";
 

@@ -90,6 +90,8 @@ public class ExcelReaderTests
         }.Select(t => t.Columns.Cast<DataColumn>().Select(c => c.Caption));
 
         Assert.All(captions, c => Assert.Equal(new[] { "Name", "[列COL2]", "Score" }, c));
+        var noTopRow = Write(new XSSFWorkbook(), "notop.xlsx", null, new[] { "Name", "Age", "" }, new[] { "Ann", "30", "90" });
+        Assert.Equal(new[] { "Name", "Age", "[列COL3]" }, new NpoiExcelReader(noTopRow).GetDataTable(null, out _, 0, 1).Columns.Cast<DataColumn>().Select(c => c.Caption));
     }
 
     [Fact]
