@@ -76,7 +76,7 @@ namespace SolreTor.PublicCommons.OfficeUnit
 
             if (IsFullMergeCell(sheet, startRow, endRow, startCol, endCol, out var fullMergedRange))
             {
-                var fullMergecellValue = sheet.GetRow(startRow)?.GetCell(startCol)?.ToString() ?? string.Empty;
+                var fullMergecellValue = sheet.CellText(startRow, startCol);
                 return new string[] { fullMergecellValue };
             }
 
@@ -90,7 +90,7 @@ namespace SolreTor.PublicCommons.OfficeUnit
                 {
                     for (var j = startCol; j <= endCol; j++)
                     {
-                        result.Append(sheet.GetRow(i)?.GetCell(j)?.ToString() ?? string.Empty);
+                        result.Append(sheet.CellText(i, j));
                     }
                 }
                 var resultText = result.ToString();
@@ -120,7 +120,7 @@ namespace SolreTor.PublicCommons.OfficeUnit
                 // empty text.
                 if (!(cell?.IsMergedCell ?? mergedRange.FirstRow == startRow))
                 {
-                    postfix = sheet.GetRow(mergedRange.FirstRow)?.GetCell(mergedRange.FirstColumn)?.ToString() ?? string.Empty;
+                    postfix = sheet.CellText(mergedRange.FirstRow, mergedRange.FirstColumn);
                     prefix = "";
                     setPreIsCurrentCell = false;
                 }
@@ -134,14 +134,14 @@ namespace SolreTor.PublicCommons.OfficeUnit
                     {
                         for (var j = mergedRange.LastRow + 1; j <= endRow; j++)
                         {
-                            stringBuilder.Append(sheet.GetRow(j)?.GetCell(i)?.ToString() ?? string.Empty);
+                            stringBuilder.Append(sheet.CellText(j, i));
                         }
                     }
                     else
                     {
                         for (var j = startRow; j < mergedRange.FirstRow; j++)
                         {
-                            stringBuilder.Append(sheet.GetRow(j)?.GetCell(i)?.ToString() ?? string.Empty);
+                            stringBuilder.Append(sheet.CellText(j, i));
                         }
                     }
 
@@ -161,7 +161,7 @@ namespace SolreTor.PublicCommons.OfficeUnit
                 var setPreIsCurrentCell = true;
                 if (!(cell?.IsMergedCell ?? mergedRange.FirstColumn == startCol))
                 {
-                    postfix = sheet.GetRow(mergedRange.FirstRow)?.GetCell(mergedRange.FirstColumn)?.ToString() ?? string.Empty;
+                    postfix = sheet.CellText(mergedRange.FirstRow, mergedRange.FirstColumn);
                     prefix = "";
                     setPreIsCurrentCell = false;
                 }
@@ -174,14 +174,14 @@ namespace SolreTor.PublicCommons.OfficeUnit
                     {
                         for (var j = mergedRange.LastColumn + 1; j <= endCol; j++)
                         {
-                            stringBuilder.Append(sheet.GetRow(i)?.GetCell(j)?.ToString() ?? string.Empty);
+                            stringBuilder.Append(sheet.CellText(i, j));
                         }
                     }
                     else
                     {
                         for (var j = startCol; j < mergedRange.FirstColumn; j++)
                         {
-                            stringBuilder.Append(sheet.GetRow(i)?.GetCell(j)?.ToString() ?? string.Empty);
+                            stringBuilder.Append(sheet.CellText(i, j));
                         }
                     }
 
@@ -195,6 +195,14 @@ namespace SolreTor.PublicCommons.OfficeUnit
             {
                 return null;
             }
+        }
+
+        /// <summary>
+        /// 单元格文本，行或单元格不存在时为空串
+        /// </summary>
+        private static string CellText(this ISheet sheet, int rowIndex, int columnIndex)
+        {
+            return sheet.GetRow(rowIndex)?.GetCell(columnIndex)?.ToString() ?? string.Empty;
         }
 
         /// <summary>

@@ -144,9 +144,7 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
             // The key was just read from the cache, so this check only fails if the key is removed
             // in between.
             if (!_cahce.ContainsKey(key)) return false;
-            if (!RemoveTWorkbook(key)) return false;
-            _cahce = _cahce.Where(t => t.Key != key).ToDictionary(t => t.Key, t => t.Value);
-            return true;
+            return RemoveSheet(key);
         }
 
         /// <summary>
