@@ -447,10 +447,6 @@ public static partial class WordUtil
                 var value = FormatCellValue(table.Rows[i][j- firstDataCol]);
                 XWPFTableRow headRow = WordTable.GetRow(i + startIndex);
                 XWPFTableCell headCell = (headRow.GetCell(j) ?? headRow.CreateCell());
-                var caption = string.IsNullOrWhiteSpace(table.Columns[j - firstDataCol].Caption) ? table.Columns[j - firstDataCol].ColumnName : table.Columns[j - firstDataCol].Caption;
-                // This width value is not used; column widths are set only while the caption row
-                // is being built.
-                var width = GetColumnWidth(j - firstDataCol, caption, name2col, isCaptionOnName2Col);
                 headCell.ParagraphInstanceSetting(WordTable, value, style,
                     ParagraphAlignment.CENTER, styleBackAlsoCellColor);
             }
@@ -574,7 +570,7 @@ public static partial class WordUtil
         double width = image.Width * precentage;
         double height = image.Height * precentage;
         //添加图片
-        XWPFPicture picture = paraRun.AddPicture(picData, pType, "图片" + System.DateTime.Now.ToString("yyyyMMddHHmmssfff"), NPOI.Util.Units.ToEMU(width), NPOI.Util.Units.ToEMU(height));
+        paraRun.AddPicture(picData, pType, "图片" + System.DateTime.Now.ToString("yyyyMMddHHmmssfff"), NPOI.Util.Units.ToEMU(width), NPOI.Util.Units.ToEMU(height));
         return true;
     }
 
@@ -623,7 +619,6 @@ public static partial class WordUtil
         var isBold = style.IsBold ?? false;
         var isItalic = style.IsItalic ?? false;
         var fontsize = style.FontSize ?? simpleTextFontSize;
-        var color = (style.FontColor ?? Color.Black).Convert2ColorStr();
         if (isBold)
         {
             // XOR is applied to flags that all start cleared, so it works the same as setting
@@ -729,7 +724,7 @@ public static partial class WordUtil
     /// <param name="format"></param>
     private static int ImageFormat2PictureType(System.Drawing.Imaging.ImageFormat format)
     {
-        // Unmatched formats, and also Icon, fall back to BMP; GIF uses the raw number 8.
+        // Unmatched formats, and also Icon, fall back to BMP.
         int result= (int)NPOI.XWPF.UserModel.PictureType.BMP;
         if (format == System.Drawing.Imaging.ImageFormat.Bmp)
         {
@@ -752,7 +747,7 @@ public static partial class WordUtil
         }
         else if (format == System.Drawing.Imaging.ImageFormat.Gif)
         {
-            result = 8;
+            result = (int)NPOI.XWPF.UserModel.PictureType.GIF;
         }
         return result;
     }
@@ -807,7 +802,7 @@ public static partial class WordUtil
         size.val = (ulong)(pointSize * 2);
         CT_HpsMeasure sizeCs = new CT_HpsMeasure();
         // The complex-script size is always 24 half-points (12 pt), whatever pointSize is.
-        sizeCs.val = (ulong)24;
+        sizeCs.val = 24;
         CT_Fonts fonts = new CT_Fonts();
         fonts.ascii = "Loma";
         CT_RPr rpr = new CT_RPr();

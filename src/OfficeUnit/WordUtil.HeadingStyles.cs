@@ -6,10 +6,7 @@ using System.Drawing;
 public static partial class WordUtil
 {
     #region 变量
-    /// <summary>
-    /// lv3FontSize is used by 二级标题, not by 三级标题.
-    /// </summary>
-    private static readonly int lv3FontSize = 16;
+    private static readonly int lv2FontSize = 16;
     private static readonly int simpleTextFontSize = 14;
     private static readonly int tableTextFontSize = 11;
     private static readonly string tableTextFontName = "宋体";
@@ -43,7 +40,7 @@ public static partial class WordUtil
             BackColor=simpleTextBackColor,
             IsBold=true}},
         {HeadingEnum.二级标题,new StyleModel() {
-            FontSize = lv3FontSize,
+            FontSize = lv2FontSize,
             FontName = "黑体",
             FontColor=simpleTextFontColor,
             BackColor=simpleTextBackColor,
