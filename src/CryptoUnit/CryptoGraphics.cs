@@ -81,7 +81,6 @@ internal class CryptoGraphics
         byte[] byIV = System.Text.ASCIIEncoding.ASCII.GetBytes(iv);
 
         var cryptoProvider = new DESCryptoServiceProvider();
-        int i = cryptoProvider.KeySize;
         MemoryStream ms = new MemoryStream();
         CryptoStream cst = new CryptoStream(ms, cryptoProvider.CreateEncryptor(byKey, byIV), CryptoStreamMode.Write);
 
@@ -147,10 +146,10 @@ internal class CryptoGraphics
     /// <param name="KeyContainerName">key容器名称</param>
     public static string RSADecrypt(string ciphertext, string KeyContainerName)
     {
-        CspParameters param1 = new CspParameters();
-        param1.KeyContainerName = KeyContainerName != null ? KeyContainerName : RSADefulatKey;
+        CspParameters param = new CspParameters();
+        param.KeyContainerName = KeyContainerName != null ? KeyContainerName : RSADefulatKey;
 
-        using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(param1))
+        using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(param))
         {
             var byEnc = Convert.FromBase64String(ciphertext);
             byte[] PlainByte = rsa.Decrypt(byEnc, false);

@@ -70,7 +70,7 @@ namespace SolreTor.PublicCommons.DynamicSearch
             }
 
             //构造输出投影
-            var (compiledSelectExpression, compiledSelectExpressionArray, new2Old) = ClacSelectedExpressionLamaba(table1, table2, config, paramex, paramINex, paraBexs, paraINexs, paramsEmpty);
+            var (compiledSelectExpression, compiledSelectExpressionArray, new2Old) = CalcSelectedExpressionLambda(table1, table2, config, paramex, paramINex, paraBexs, paraINexs, paramsEmpty);
             //筛选数据
             var resultExpando = CalcListExpandoObjectByLinq(table1, table2, config, compiledFilterExpression, compiledSelectExpression, compiledSelectExpressionArray, new2Old);
             var dataTable = CalcDataTableByExpandoObject(table1, table2, config, compiledSelectExpression, resultExpando, new2Old);
@@ -80,19 +80,18 @@ namespace SolreTor.PublicCommons.DynamicSearch
         #region :::构建调用体:::
         private static (Func<DataRow, DataRow, ExpandoObject> compiledSelectExpression
             , Func<DataRow[], DataRow[], ExpandoObject> compiledSelectExpressionArray
-            , Dictionary<int, string> new2Old) ClacSelectedExpressionLamaba(DataTable table1, DataTable table2, 
+            , Dictionary<int, string> new2Old) CalcSelectedExpressionLambda(DataTable table1, DataTable table2, 
             TableTheoyConfig config
             , ParameterExpression param1, ParameterExpression param2, ParameterExpression param1s, ParameterExpression param2s, MethodCallExpression paramsEmpty)
         {
             //构造构造投影的表达式树
             var newExpand = typeof(ExpandoObject).GetConstructor(Type.EmptyTypes);
-            var methodAdd = typeof(IDictionary<string, object>).GetMethod("Add");
-            var resultExpendo = Expression.Variable(typeof(ExpandoObject), "expando");
+            var resultExpando = Expression.Variable(typeof(ExpandoObject), "expando");
             var newResultDictXpress = Expression.Variable(typeof(IDictionary<string, object>), "dict");
-            var assignTableB = Expression.Assign(resultExpendo, Expression.New(newExpand));
+            var assignTableB = Expression.Assign(resultExpando, Expression.New(newExpand));
             // The cast is needed because ExpandoObject implements Add only explicitly through
             // IDictionary.
-            var assignDictTableB = Expression.Assign(newResultDictXpress, Expression.Convert(resultExpendo, typeof(IDictionary<string, object>)));  //不转换拿不到Add方法
+            var assignDictTableB = Expression.Assign(newResultDictXpress, Expression.Convert(resultExpando, typeof(IDictionary<string, object>)));  //不转换拿不到Add方法
 
             //单数据行的投影
             var propertysList = new List<Expression>();
@@ -131,15 +130,15 @@ namespace SolreTor.PublicCommons.DynamicSearch
             }
             // The last expression of the block is its value, so the expando must be added after
             // every Add call.
-            propertysList.Add(resultExpendo);
+            propertysList.Add(resultExpando);
             //构造单数据行的投影
-            var newExpressionBlockBody = Expression.Block(new[] { resultExpendo, newResultDictXpress }, propertysList);
+            var newExpressionBlockBody = Expression.Block(new[] { resultExpando, newResultDictXpress }, propertysList);
             var lambdaRow = Expression.Lambda<Func<DataRow, DataRow, ExpandoObject>>(newExpressionBlockBody, param1, param2);
             Func<DataRow, DataRow, ExpandoObject> compiledSelectExpression = lambdaRow.Compile();
 
             //构造整个数据的投影
-            propertysListArray.Add(resultExpendo);
-            var newExpressionBlockBodyArray = Expression.Block(new[] { resultExpendo, newResultDictXpress }, propertysListArray);
+            propertysListArray.Add(resultExpando);
+            var newExpressionBlockBodyArray = Expression.Block(new[] { resultExpando, newResultDictXpress }, propertysListArray);
             var lambdaArray = Expression.Lambda<Func<DataRow[], DataRow[], ExpandoObject>>(newExpressionBlockBodyArray, param1s, param2s);
             Func<DataRow[], DataRow[], ExpandoObject> compiledSelectExpressionArray = lambdaArray.Compile();
             return (compiledSelectExpression, compiledSelectExpressionArray, new2Old);
@@ -224,19 +223,19 @@ namespace SolreTor.PublicCommons.DynamicSearch
             else if (config.SetsOperation == SetsOperationEnum.Intersection)
             {
                 //数据转换成键值数组
-                SetsOperationCalac(table1, table2, config, compiledSelectExpression, compiledSelectExpressionArray, new2Old, resultRows);
+                SetsOperationCalc(table1, table2, config, compiledSelectExpression, compiledSelectExpressionArray, new2Old, resultRows);
             }
             else if (config.SetsOperation == SetsOperationEnum.Union)
             {
-                SetsOperationCalac(table1, table2, config, compiledSelectExpression, compiledSelectExpressionArray, new2Old, resultRows);
+                SetsOperationCalc(table1, table2, config, compiledSelectExpression, compiledSelectExpressionArray, new2Old, resultRows);
             }
             else if (config.SetsOperation == SetsOperationEnum.ASubB)
             {
-                SetsOperationCalac(table1, table2, config, compiledSelectExpression, compiledSelectExpressionArray, new2Old, resultRows);
+                SetsOperationCalc(table1, table2, config, compiledSelectExpression, compiledSelectExpressionArray, new2Old, resultRows);
             }
             else if (config.SetsOperation == SetsOperationEnum.BSubA)
             {
-                SetsOperationCalac(table1, table2, config, compiledSelectExpression, compiledSelectExpressionArray, new2Old, resultRows);
+                SetsOperationCalc(table1, table2, config, compiledSelectExpression, compiledSelectExpressionArray, new2Old, resultRows);
             }
             else
             {
@@ -251,7 +250,7 @@ namespace SolreTor.PublicCommons.DynamicSearch
         /// <summary>
         /// 交并差集合计算
         /// </summary>
-        private static void SetsOperationCalac(DataTable table1, DataTable table2, TableTheoyConfig config
+        private static void SetsOperationCalc(DataTable table1, DataTable table2, TableTheoyConfig config
             , Func<DataRow, DataRow, ExpandoObject> compiledSelectExpression
             , Func<DataRow[], DataRow[], ExpandoObject> compiledSelectExpressionArray
             , Dictionary<int, string> new2Old
@@ -367,7 +366,7 @@ namespace SolreTor.PublicCommons.DynamicSearch
                     captionText = "关键列_差集";
                     operationFunc = mergeRowUnion;
                     break;
-                default: throw new NotImplementedException("SetsOperationCalac: 未实现想过逻辑: " + config.SetsOperation.ToString());
+                default: throw new NotImplementedException("SetsOperationCalc: 未实现想过逻辑: " + config.SetsOperation.ToString());
             }
             foreach (var key in targetKeys)
             {

@@ -185,10 +185,10 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
                 throw new ArgumentException("仅支持 .xlsx 类型的文件导出");
             }
             // The folder of the full path, so a bare file name such as "a.xlsx" checks the current folder.
-            var direcotry = Path.GetDirectoryName(Path.GetFullPath(path));
-            if (!Directory.Exists(direcotry))
+            var directory = Path.GetDirectoryName(Path.GetFullPath(path));
+            if (!Directory.Exists(directory))
             {
-                throw new IOException($"【{direcotry}】路径不存在");
+                throw new IOException($"【{directory}】路径不存在");
             }
             SaveTWorkbook(path);
             return true;

@@ -669,7 +669,7 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
             _sheet.AddPicture(ToStream(image, pictTypeDto), imageName)
             .MoveTo(_sheet.Cell(rowIndex + 1, columnIndex + 1))
             .WithSize((int)width, (int)height)
-            .WithPlacement(CovnertAnchorType2XLPicturePlacement(anchorTypeDto));
+            .WithPlacement(ConvertAnchorType2XLPicturePlacement(anchorTypeDto));
 
             return this;
         }
@@ -694,8 +694,8 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
 
             _sheet.AddPicture(ToStream(image, pictTypeDto), imageName)
             .MoveTo(_sheet.Cell(rowIndex + 1, columnIndex + 1))
-            .WithSize((int)width, (int)height)
-            .WithPlacement(CovnertAnchorType2XLPicturePlacement(anchorTypeDto));
+            .WithSize(width, height)
+            .WithPlacement(ConvertAnchorType2XLPicturePlacement(anchorTypeDto));
 
             return this;
         }
@@ -720,7 +720,7 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
             _sheet.AddPicture(ToStream(image, pictTypeDto), imageName)
                 .MoveTo(_sheet.Cell(cellRangeDto.FromRow + 1, cellRangeDto.FromCol + 1)
                             ,_sheet.Cell(cellRangeDto.ToRow + 1, cellRangeDto.ToCol + 1))
-                .WithPlacement(CovnertAnchorType2XLPicturePlacement(anchorTypeDto));
+                .WithPlacement(ConvertAnchorType2XLPicturePlacement(anchorTypeDto));
 
             return this;
         }
@@ -757,8 +757,8 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
                 // pushes every later group down by one row. Unsorted input would put later groups
                 // on the wrong rows.
                 var groupInfoList = groupInfos.OrderBy(t => t.FromRow);
-                // offset counts the label rows inserted so far. groupTextRowNunm is never read.
-                int offset = 0; int groupTextRowNunm = 0;
+                // offset counts the label rows inserted so far.
+                int offset = 0;
                 foreach (var groupInfo in groupInfoList)
                 {
                     // Null entries are skipped and do not change offset.
@@ -794,11 +794,11 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
         {
             // The sparkline locations and their source data are both 0-based ranges, validated by
             // GetRange.
-            var pointRnage = GetRange(pointRnageDto);
-            var dataRnage = GetRange(dataRangeDto);
+            var pointRange = GetRange(pointRnageDto);
+            var dataRange = GetRange(dataRangeDto);
             var sparklineTypeEnum = ToSparkLinesTypeDtoEnum(sparkLinesTypeDto);
 
-            _sheet.SparklineGroups.Add(pointRnage, dataRnage).SetType(sparklineTypeEnum);
+            _sheet.SparklineGroups.Add(pointRange, dataRange).SetType(sparklineTypeEnum);
 
             return this;
         }
@@ -819,7 +819,7 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
         public ISheetDto AddPicture(System.Drawing.Image image, int rowIndex, int columnIndex, int width, int height, AnchorTypeDtoEnum anchorTypeDto, PictTypeDtoEnum pictTypeDto = PictTypeDtoEnum.JPEG)
         {
             // The picture is added without a name, and its default type is JPEG.
-            _sheet.AddPicture(ToStream(image, pictTypeDto)).MoveTo(_sheet.Cell(rowIndex + 1, columnIndex + 1)).WithSize(width, height).WithPlacement(CovnertAnchorType2XLPicturePlacement(anchorTypeDto));
+            _sheet.AddPicture(ToStream(image, pictTypeDto)).MoveTo(_sheet.Cell(rowIndex + 1, columnIndex + 1)).WithSize(width, height).WithPlacement(ConvertAnchorType2XLPicturePlacement(anchorTypeDto));
 
             return this;
         }
@@ -894,9 +894,6 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
             // The cell's style is read even if the cell holds no value, so defaults come back for
             // empty cells.
             IXLStyle cellStyle = _sheet.Cell(excelRowIndex, eCol + 1)?.Style;
-            var fontStype = cellStyle.Font;
-
-            var changeIndexImp = true;
             StyleModel style = new StyleModel();
 
             style.FontColor = cellStyle.Font.FontColor.Color;
@@ -1134,7 +1131,7 @@ namespace SolreTor.PublicCommons.OfficeUnit.UnitV2
         /// </summary>
         /// <param name="anchorTypeDto"></param>
         /// <returns></returns>
-        private XLPicturePlacement CovnertAnchorType2XLPicturePlacement(AnchorTypeDtoEnum anchorTypeDto)
+        private XLPicturePlacement ConvertAnchorType2XLPicturePlacement(AnchorTypeDtoEnum anchorTypeDto)
         {
             // Anchor types not listed below fall back to FreeFloating.
             var xlPicturePlacement = XLPicturePlacement.FreeFloating;
