@@ -20,10 +20,10 @@ namespace SolreTor.PublicCommons.Extensions
         {
             var res = new List<string>();
             if (wordList == null)
-                using (var embeddedReource = GetEmbeddedResourceStream("Assets.google-10000-english.txt"))
+                using (var embeddedResource = GetEmbeddedResourceStream("Assets.google-10000-english.txt"))
                 {
-                    if (embeddedReource != null)
-                    using (var sr = new StreamReader(embeddedReource))
+                    if (embeddedResource != null)
+                    using (var sr = new StreamReader(embeddedResource))
                     {
                         // Splitting on "\n" alone can leave a trailing "\r" on each entry, which
                         // is why IsInWordList trims entries before it compares them.

@@ -265,14 +265,13 @@ namespace SolreTor.PublicCommons.Extensions
         public static string ToQuocommaStringByLine(this string str)
         {
             if (str == null) return string.Empty;
-            string temp = string.Empty;
             // Only "\r\n" line breaks are turned into commas, and every space is removed.
-            temp = str.TrimStart("\n\r".ToCharArray()).TrimEnd("\n\r".ToCharArray()).Replace("\r\n", ",").Replace(" ", string.Empty).Replace(",,", ",");
+            string temp = str.TrimStart("\n\r".ToCharArray()).TrimEnd("\n\r".ToCharArray()).Replace("\r\n", ",").Replace(" ", string.Empty).Replace(",,", ",");
             // Runs of ASCII or full-width commas collapse into a single ASCII comma.
             temp = Regex.Replace(temp, "[,，]+", ",");
-            string tempWithouthSplace = temp.ClearSplace();
+            string tempWithoutSpace = temp.ClearSplace();
             // Input that reduces to a lone comma yields "".
-            if (tempWithouthSplace == "," || tempWithouthSplace == "，")
+            if (tempWithoutSpace == "," || tempWithoutSpace == "，")
                 return "";
             return temp;
         }

@@ -1290,9 +1290,9 @@ namespace SolreTor.PublicCommons.ExtensionsToValue
                 case "ulong":
                     // ulong is summed in a plain loop and the result stays ulong.
                     var sumResult = 0UL;
-                    var tyms = values.Select(t => t.ToString().ToULong()).ToArray()!;
-                    foreach (var indexs in tyms)
-                        sumResult += indexs;
+                    var ulongValues = values.Select(t => t.ToString().ToULong()).ToArray()!;
+                    foreach (var value in ulongValues)
+                        sumResult += value;
                     return sumResult;
 
                 default: break;

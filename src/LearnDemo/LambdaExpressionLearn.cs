@@ -25,11 +25,11 @@ namespace SolreTor.PublicCommons.LearnDemo
                 .Select(t => t)
                 .Join(
                     table2.AsEnumerable(),
-                    (Func<DataRow, Int32>)(row => (int)row["ID"]),
-                    (Func<DataRow, Int32>)(row => (int)row["ID"]),
+                    row => (int)row["ID"],
+                    row => (int)row["ID"],
                     (row1, row2) => row1);
             // 创建合并表
-            var mergedRows = joinResult.AsQueryable().Select<DataRow, object>((Expression<Func<DataRow, object>>)(row => row["Name"]));
+            var mergedRows = joinResult.AsQueryable().Select(row => row["Name"]);
 
             // 遍历并打印合并表的结果
             foreach (var row in mergedRows)

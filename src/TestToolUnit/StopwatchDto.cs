@@ -45,8 +45,7 @@ namespace SolreTor.PublicCommons.TestToolUnit
         /// <param name="ms">指定的毫秒数</param>
         public void ShowCodeRunTime(double ms)
         {
-            // The given ms is logged instead of the measured time; span is not used.
-            TimeSpan span = this.Elapsed;
+            // The given ms is logged instead of the measured time.
             PublicCodeLogFactory.Create(CODE_RUN_TIME).Info(IsWrite, $"{Key}::{Info}:{ms} 毫秒，即 {ms / 1000d} 秒");
         }
 

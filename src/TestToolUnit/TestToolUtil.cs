@@ -30,21 +30,21 @@ namespace SolreTor.PublicCommons.TestToolUnit
         {
             // The dictionary is shared and unsynchronised, so concurrent timers from different
             // threads are not supported.
-            var hasBthis = timePools.Keys.Contains(key);
-            if(isNewStart && hasBthis)
+            var hasKey = timePools.Keys.Contains(key);
+            if(isNewStart && hasKey)
             {
                 // 移除旧的，创建新的
                 timePools.Remove(key);
-                hasBthis = false;
+                hasKey = false;
             }
             // With isNewStart false an existing timer is resumed, so its Elapsed keeps
             // accumulating across starts.
-            var w = hasBthis ? timePools[key] : new StopwatchDto();
+            var w = hasKey ? timePools[key] : new StopwatchDto();
             w.Key = key;
             w.Info = info;
             w.IsWrite = isWrite;
             // 全局字典只保存一次
-            if (!hasBthis)
+            if (!hasKey)
             {
                 timePools.Add(key, w);
             }
