@@ -62,7 +62,6 @@ namespace SolreTor.PublicCommons.OfficeUnit
                 if (sheet is not null)
                 {
                     //表格是否设置首行冻结
-                    var range = sheet.Range(1, 1, 1, sheet.Columns()?.Count() ?? 1);
                     // First-row freeze is detected only as a split at exactly row 1; a freeze
                     // below row 1 returns false.
                     return sheet.SheetView.SplitRow == 1;

@@ -25,7 +25,7 @@ public static class ColorUtil
     public static Brush Convert2Brush(Color color) => Convert2Brush(Convert2ColorStr(  color));
     
     /// <summary>
-    /// Conveert Color RGB to Hex
+    /// Convert Color RGB to Hex
     /// </summary>
     /// <param name="color"></param>
     /// <returns></returns>
@@ -52,12 +52,10 @@ public static class ColorUtil
         }
         if (Regex.IsMatch(szColor, @"[,]"))//192,192,192   RGB 值
         {
-            string[]? split2 = szColor.Split(',');
-            if (split2.Length >= 3)
+            string[]? rgbParts = szColor.Split(',');
+            if (rgbParts.Length >= 3)
             {
-                // szHexColor is built but not used below; the original comma text is passed to
-                // FromHtml instead.
-                string szHexColor = "#" + split2[0].Trim() + split2[1].Trim() + split2[2].Trim();
+                // The original comma text is passed to FromHtml.
                 return ColorTranslator.FromHtml(szColor);
             }
         }
