@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Linq;
-using System.Linq.Expressions;
 
 namespace SolreTor.PublicCommons.LearnDemo
 {
